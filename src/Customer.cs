@@ -153,7 +153,7 @@ namespace MilkTea
             }
         }
         //更换台词
-        public void Talk(string content, float delay)
+        public void Talk(string content, float delay = 0)
         {
             ClearTalk();
             _talkCoroutine = StartCoroutine(TalkCoroutine(content, delay));

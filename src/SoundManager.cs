@@ -31,7 +31,7 @@ namespace MilkTea
             audioSource = GetComponent<AudioSource>();
         }
 
-        public void PlaySound(string clipName, SoundType soundType)
+        public void PlaySound(string clipName, SoundType soundType = SoundType.Effect)
         {
             switch (soundType)
             {

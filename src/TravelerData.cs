@@ -13,9 +13,9 @@ namespace MilkTea
         /// <summary>
         /// Each pair is (customer id, heart count).
         /// </summary>
-        public (int, int)[] customerId;                     // 顾客Id（和爱心数量）
+        public (int customer, int num)[] customerId;                    // 顾客Id（和爱心数量）
         public int goldReward;                              // 金币奖励
-        public (int, int)[] basicsIngre;                    // 核心材料奖励
+        public (int id, int count)[] basicsIngre;                 // 核心材料奖励
         public (int, int)[] perfectIngre;                   // 完美奖励材料
         public string carSkin;                              // 车皮肤
     }

@@ -1,0 +1,13 @@
+namespace MilkTea
+{
+    public interface IView
+    {
+        bool isVisible { get; set; }
+
+        int viewOrder { get; set; }
+
+        void Show();
+
+        void Hide();
+    }
+}

@@ -1,0 +1,10 @@
+namespace MilkTea
+{
+    public enum MachineState
+    {
+        None,
+        Calling,
+        Waiting,
+        Working,
+    }
+}

@@ -1,0 +1,8 @@
+namespace MilkTea
+{
+    public enum NpcType
+    {
+        Customer,
+        Staff,
+    }
+}

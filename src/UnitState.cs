@@ -1,0 +1,10 @@
+namespace MilkTea
+{
+    public enum UnitState
+    {
+        Idle,
+        Walk,
+        Work,
+        BackWork,
+    }
+}

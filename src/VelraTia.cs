@@ -1,0 +1,4 @@
+// ADManager names this namespace; nothing in it is used.
+namespace VelraTia
+{
+}
