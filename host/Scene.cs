@@ -57,7 +57,7 @@ namespace MilkTea.Host
             new GameObject("ADManager").AddComponent<ADManager>();
 
             Region("Queue Region", 0, -3, 10.5f, 4);
-            Region("Pass Region", 0, -8, 16, 2);
+            Region("Pass Region", 0, -8, 22, 2);
             Spawn("RatingBoard", 4, 7);
             gameManager.dollSystem.doll = Spawn("Doll", -4, 7).GetComponent<DollUnit>();
 

@@ -17,17 +17,21 @@ namespace UnityEngine
         {
             Output = output;
             string line;
-            while ((line = input.ReadLine()) != null)
-            {
-                var args = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (args.Length == 0 || args[0].StartsWith("#")) continue;
-                if (args[0] == "quit") break;
-                try { Command(args[0], string.Join(" ", args.Skip(1)), args); }
-                catch (Exception e) { output.WriteLine($"error: {e.Message}"); }
-                EndFrame();
-            }
+            while ((line = input.ReadLine()) != null && Execute(line)) { }
             Broadcast("OnApplicationQuit");
             EndFrame();
+        }
+
+        /// <summary>Carries out one command line; false for `quit`. The frame ends after it.</summary>
+        public static bool Execute(string line)
+        {
+            var args = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (args.Length == 0 || args[0].StartsWith("#")) return true;
+            if (args[0] == "quit") return false;
+            try { Command(args[0], string.Join(" ", args.Skip(1)), args); }
+            catch (Exception e) { Output.WriteLine($"error: {e.Message}"); }
+            EndFrame();
+            return true;
         }
 
         static void Command(string verb, string rest, string[] args)
@@ -91,10 +95,23 @@ namespace UnityEngine
             if (roots.Count == 0 && GameObject.Find(parts[0]) is { } scene) roots.Add(scene.transform);
             foreach (var root in roots)
             {
-                var found = parts.Length == 1 ? root : root.Find(parts[1]);
+                var found = parts.Length == 1 ? root : Descendant(root, parts[1]);
                 if (found != null) return found.gameObject;
             }
             throw new ArgumentException($"no object at {path}");
+        }
+
+        /// <summary>Like Transform.Find; a segment `Name[n]` is the n-th (from 0) child of that name.</summary>
+        static Transform Descendant(Transform root, string path)
+        {
+            foreach (var part in path.Split('/'))
+            {
+                int open = part.LastIndexOf('[');
+                string name = open > 0 && part.EndsWith("]") ? part.Substring(0, open) : part;
+                int index = name == part ? 0 : int.Parse(part.Substring(open + 1, part.Length - open - 2));
+                root = root?.children.Where(c => c.gameObject.name == name).ElementAtOrDefault(index);
+            }
+            return root;
         }
 
         /// <summary>Runs one frame with the pointer over <paramref name="target"/> (a UI touch ending there).</summary>
