@@ -67,7 +67,6 @@ namespace MilkTea
 
         protected override void OnInit()
         {
-            InitSlot();
             InitListeners();
         }
 
