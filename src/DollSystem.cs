@@ -44,9 +44,7 @@ namespace MilkTea
                 {
                     if (curStaff != null)
                     {
-                        // A percent sum below 100 is lost if GetQualitySum returns an integer,
-                        // since the division would then be integer division.
-                        return curDoll.effect[4] * (1 + (curStaff.GetQualitySum() / 100));
+                        return curDoll.effect[4] * (1 + (curStaff.GetQualitySum() / 100f));
                     }
                     return curDoll.effect[4];
                 }

@@ -69,8 +69,8 @@ namespace MilkTea
                     if (slider.value >= slider.maxValue)
                     {
                         slider.value = 0;
-                        ui.AddSliderValue();
                         GameManager.Instance.dollSystem.AddTime();
+                        ui.AddSliderValue();
                     }
                 }
             }

@@ -45,7 +45,7 @@ namespace UnityEngine
                     Click(FindUI(rest));
                     break;
                 case "press":
-                    PointerOn(FindUI(rest), (h, e) => (h as IPointerDownHandler)?.OnPointerDown(e));
+                    PointerOn(FindUI(rest), (h, e) => (h as IPointerDownHandler)?.OnPointerDown(e), true);
                     break;
                 case "release":
                     PointerOn(FindUI(rest), (h, e) => (h as IPointerUpHandler)?.OnPointerUp(e));
@@ -114,19 +114,25 @@ namespace UnityEngine
             return root;
         }
 
-        /// <summary>Runs one frame with the pointer over <paramref name="target"/> (a UI touch ending there).</summary>
-        static void UIFrame(GameObject target, Action action)
+        /// <summary>
+        /// Runs one frame with the pointer over <paramref name="target"/> (a UI touch ending there, and the
+        /// mouse pressed there, as Unity simulates it from touches); after a press the mouse stays held.
+        /// </summary>
+        static void UIFrame(GameObject target, Action action, bool held = false)
         {
             if (!target.activeInHierarchy) throw new InvalidOperationException($"{target.name} is not active");
             EventSystem.pointerOver = target;
             if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = target;
             var screen = Camera.main?.WorldToScreenPoint(target.transform.position) ?? Vector3.zero;
             Input.SetTouch(new Touch { phase = TouchPhase.Ended, position = screen, deltaTime = FrameTime });
+            Input.mousePosition = screen;
+            Input.SetMouse(true, !Input.GetMouseButton(0));
             try { Step(FrameTime, action); }
             finally
             {
                 EventSystem.pointerOver = null;
                 Input.SetTouch(null);
+                Input.SetMouse(held, false);
             }
         }
 
@@ -143,11 +149,11 @@ namespace UnityEngine
             else throw new InvalidOperationException($"{target.name} has no Button or Toggle");
         });
 
-        static void PointerOn(GameObject target, Action<object, PointerEventData> call) => UIFrame(target, () =>
+        static void PointerOn(GameObject target, Action<object, PointerEventData> call, bool held = false) => UIFrame(target, () =>
         {
             var data = new PointerEventData(EventSystem.current) { position = Input.GetTouch(0).position };
             foreach (var handler in target.GetComponents<IEventSystemHandler>()) call(handler, data);
-        });
+        }, held);
 
         /// <summary>A one-frame world touch ending at the object's screen point, and OnMouseUpAsButton on its collider.</summary>
         static void Tap(GameObject target)
@@ -185,11 +191,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Prints what is drawn: each Canvas child whose own Canvas is enabled (or that has none and is
-        /// active), by sorting order, then a line per active descendant with a text, toggle, slider or button.
+        /// Prints what is drawn: where the main camera looks, then each Canvas child whose own Canvas is
+        /// enabled (or that has none and is active), by sorting order, then a line per active descendant
+        /// with a text, toggle, slider or button.
         /// </summary>
         public static void Screen(TextWriter output)
         {
+            if (Camera.main is { } camera)
+                output.WriteLine(FormattableString.Invariant($"camera: {camera.transform.position.x:0.##}, {camera.transform.position.y:0.##}"));
             var canvas = GameObject.Find("Canvas");
             if (canvas == null) return;
             var drawn = canvas.transform.children

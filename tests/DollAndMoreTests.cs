@@ -1,0 +1,195 @@
+using System.Linq;
+using MilkTea;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace MilkTea.Tests
+{
+    public class DollAndMoreTests : GameTest
+    {
+        static DollSystem Dolls => Game.dollSystem;
+        static string DollClip => Dolls.doll.animator.GetCurrentAnimatorClipInfo(0)[0].clip.name;
+
+        [Fact]
+        public void TheDollUnlocksEquipsTakesAHelperAndSleepsWhenItsChargeRunsOut()
+        {
+            Start();
+            Play("wait 1", "click UIWelceome/Close", "tap Doll", "click UIDoll/DollBtn", "click UIDoll/DollPanel/List/9020");
+            Assert.Contains("DollPanel/Locked/Cost: 解锁需要: / 300 / Milkx5 / Sugarx5", Screen());
+
+            var gold = Stats.golds;
+            Play("click UIDoll/DollPanel/Locked/Unlock");
+            Assert.Equal(gold - 300, Stats.golds);
+            Play("click UIDoll/DollPanel/Unlocked/Use", "release UIDoll/StaffBtn", "click UIDoll/StaffPanel/List/Slot[1]",
+                "click UIDoll/StaffPanel/Use");
+            Assert.Equal(9020, Dolls.curDoll.id);
+            Assert.Same(StaffManager.Instance.Staffs[1], Dolls.curStaff);
+
+            var held = Play("press UIDoll/StaffBtn", "wait 5", "release UIDoll/StaffBtn", "screen");
+            Assert.Contains("sound: inflation", held);
+            Assert.Contains("TimeText: 剩余时间：12", held);
+            Assert.InRange(Dolls.remainingTime, 11, 12);
+            Assert.Equal("300002_work", DollClip);
+
+            Play("wait 12");
+            Assert.Equal(0, Dolls.remainingTime);
+            Assert.Equal("300002_sleep", DollClip);
+        }
+
+        [Fact]
+        public void MaxTimeGrowsWithTheHelpersQualityAndAddTimeStopsThere()
+        {
+            Start();
+            Assert.Equal(60, Dolls.maxTime);
+            var staff = StaffManager.Instance.Staffs[2];
+            Dolls.SetCurStaff(staff);
+            var max = 60 * (1 + staff.GetQualitySum() / 100f);
+            Assert.True(max > 60);
+            Assert.Equal(max, Dolls.maxTime);
+
+            Dolls.remainingTime = max - 11;
+            Dolls.AddTime();
+            Assert.Equal(max - 1, Dolls.remainingTime);
+            Dolls.AddTime();
+            Assert.Equal(max, Dolls.remainingTime);
+
+            Dolls.curDoll = null;
+            Assert.Equal(0, Dolls.maxTime);
+        }
+
+        [Fact]
+        public void UnlockNeedsEveryIngredientButUpgradeOnlyTheFirst()
+        {
+            Start();
+            var doll = Assets.LoadData<DollData>(9020);
+            MilkTeaManager.Instance.Inventory.inventory[3003] = 0;
+            Assert.False(Dolls.CanUnLock(doll));
+            Assert.True(Dolls.CanUpgrage(doll));
+
+            MilkTeaManager.Instance.Inventory.inventory[3003] = 5;
+            Stats.golds = doll.costGold - 1;
+            Assert.False(Dolls.CanUnLock(doll));
+            Assert.False(Dolls.CanUpgrage(doll));
+        }
+
+        [Theory]
+        [InlineData(1f, 0.95f, "300001_work")]
+        [InlineData(0.03f, 0f, "300001_sleep")]
+        public void EachFrameDrainsTheChargeAndTheDollSleepsAtZero(float before, float after, string clip)
+        {
+            Start();
+            Play("wait 0.05");
+            Dolls.remainingTime = before;
+            Dolls.doll.animator.Play("none");
+            Play("wait 0.05");
+            Assert.Equal(after, Dolls.remainingTime, 4);
+            Assert.Equal(clip, DollClip);
+        }
+
+        [Fact]
+        public void TheTimedAdRewardShowsOnMainAndWatchingPaysGold()
+        {
+            Start();
+            var pay = (int)(Const.GetTip() * Assets.LoadData<TimeRewardData>(1001).normalRard);
+            Assert.DoesNotContain("AD: button", Play("wait 29", "screen"));
+            Assert.Contains("AD: button", Play("wait 1.5", "screen"));
+
+            var ad = Play("click UIMain/AD", "screen");
+            Assert.Contains("Big: 大礼次数1/3", ad);
+            Assert.Contains($"Reward: ￥{pay}", ad);
+
+            var gold = Stats.golds;
+            var after = Play("click UIAd/Watch", "screen");
+            Assert.Equal(gold + pay, Stats.golds);
+            Assert.DoesNotContain("[UIAd]", after);
+            Assert.DoesNotContain("AD: button", after);
+        }
+
+        [Fact]
+        public void EveryBigTimesThWatchPaysTheBigRewardWithIngredients()
+        {
+            Start();
+            var data = Assets.LoadData<TimeRewardData>(1001);
+            var inventory = MilkTeaManager.Instance.Inventory.inventory;
+            for (int watch = 1; watch <= 2 * data.bigTimes; watch++)
+            {
+                bool big = watch % data.bigTimes == 0;
+                var (gold, milk) = (Stats.golds, inventory[3004]);
+                var pay = (int)(Const.GetTip() * (big ? data.bigRard : data.normalRard));
+                ADManager.Instance.OnOnlineAdEnd();
+                Assert.Equal(gold + pay, Stats.golds);
+                Assert.Equal(milk + (big ? 5 : 0), inventory[3004]);
+            }
+        }
+
+        [Theory]
+        [InlineData(9, true)]
+        [InlineData(10, false)]
+        public void NoMoreAdsOnceAllTimesAreWatched(int watched, bool shown)
+        {
+            Start();
+            for (int i = 0; i < watched; i++) ADManager.Instance.OnOnlineAdEnd();
+            Assert.Equal(shown, Play("wait 31", "screen").Contains("AD: button"));
+        }
+
+        [Fact]
+        public void DraggingMovesTheCamera()
+        {
+            Start();
+            Assert.Contains("camera: 3, 0", Play("wait 1", "drag -300 0", "screen"));
+        }
+
+        [Fact]
+        public void TheCameraStaysWithinItsBoundsAndIgnoresPressesOnUI()
+        {
+            Start();
+            Play("wait 1", "press UIStatus/Gold");
+            Input.mousePosition += new Vector3(300, 0, 0);
+            Play("wait 0.5");
+            Assert.Equal(0, Camera.main.transform.position.x);
+            Play("release UIStatus/Gold");
+
+            Play("drag -1000 20");
+            Assert.Equal(new Vector2(5, -0.1f), (Vector2)Camera.main.transform.position);
+            Play("drag 2000 -50");
+            Assert.Equal(new Vector2(-5, 0.1f), (Vector2)Camera.main.transform.position);
+        }
+
+        [Fact]
+        public void ButtonsAndTogglesClickAndTheSpriteButtonSwaps()
+        {
+            Start();
+            Play("wait 1", "click UIWelceome/Close");
+            Assert.Contains("sound: click", Play("click UIMain/Hire"));
+            Assert.Contains("sound: click", Play("click UIMain/Recipe"));
+            Assert.DoesNotContain("sound: click", Play("click UIMain/Recipe"));
+
+            Play("click UIStatus/PopularityIcon");
+            var swap = View<UIPopularQuest>().GetComponentsInChildren<ChangeSpriteBtn>().Single();
+            (swap.sp1, swap.sp2) = (new Sprite(), new Sprite());
+            var image = swap.GetComponent<Image>();
+            Play("click UIPopularQuest/All");
+            Assert.Same(swap.sp2, image.sprite);
+            Play("click UIPopularQuest/All");
+            Assert.Same(swap.sp1, image.sprite);
+        }
+
+        [Fact]
+        public void TheDemoBarsStartAtFiftyAndFollowTheKeys()
+        {
+            Demo demo = null;
+            Engine.LoadScene(() =>
+            {
+                var go = new GameObject("Demo");
+                demo = go.AddComponent<Demo>();
+                demo.Pb = go.AddComponent<ProgressBar>();
+                demo.PbC = go.AddComponent<ProgressBarCircle>();
+            });
+            Play("key KeypadPlus 1");
+            Assert.Equal((70f, 70f), (demo.Pb.BarValue, demo.PbC.BarValue));
+            Play("key KeypadMinus 0.5");
+            Assert.Equal((60f, 60f), (demo.Pb.BarValue, demo.PbC.BarValue));
+        }
+    }
+}
