@@ -340,6 +340,7 @@ namespace MilkTea
                 // Progress is reported for cars[0], so travel customers are counted against the
                 // front car.
                 if (uiTraveler != null) uiTraveler.UpdateInfo(cars[0].travelData);
+                if (uiTraveler != null && curTravelBought == UnitThreshold) uiTraveler.OnCompelete();
 
             }
             // Reviews are keyed by (5, rating) when nothing was sold and (4, rating) after a sale;

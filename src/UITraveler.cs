@@ -44,6 +44,7 @@ namespace MilkTea
         void Awake()
         {
             InitListeners();
+            MonoSingleton<CustomerManager>.Instance.uiTraveler = this;
         }
 
         private void InitListeners()
