@@ -99,7 +99,7 @@ namespace MilkTea
                     // served is not called twice.
                     if (IngredientMachines[i].Staff == null)
                     {
-                        IngredientMachines[i].IsCallingStaff = true;
+                        IngredientMachines[i].CurrentState = MachineState.Calling;
                     }
 
                     canMake = false;

@@ -46,6 +46,7 @@ namespace MilkTea.Tests
         {
             Start();
             var staff = StaffManager.Instance.Staffs[0];
+            staff.WorkArea = WorkArea.None;
             staff.Teleport(Vector2.zero);
             var reached = new List<string>();
             staff.MoveTo(new Vector2(3, 0)).Complete += _ => reached.Add("first");

@@ -14,20 +14,23 @@ namespace MilkTea.Tests
         public void CustomersQueueBuyAndRate()
         {
             Start();
+            // With nobody at work the storage stays empty, so the first queuer waits out its patience.
+            StaffManager.Instance.Staffs.ForEach(s => s.WorkArea = WorkArea.None);
             var talk = Play("wait 12", "click UIWelceome/Close", "wait 19", "screen");
             Assert.Contains("[UITextBubble]", talk);
 
-            // The first queuer waits out its patience before any drink is stored.
-            var left = Play("wait 17", "screen");
-            Assert.DoesNotContain("[UITextBubble]", left);
+            var left = Play("wait 16", "screen");
             Assert.Contains("sound: disappoint", left);
+            Assert.Contains("[UIImageBubble]", left);
             Assert.Contains("Text: " + Assets.LoadData<BoardData>(11011).text, left);
 
-            var sold = Play("click UIWelceome/Close", "wait 8.5", "screen");
+            Tea.Storage.AddMilkTea(new MilkTea(10000, 10, false));
+            var sold = Play("click UIWelceome/Close", "wait 0.5", "screen");
             Assert.Contains("sound: buy", sold);
             Assert.Contains("Gold: 2010", sold);
             Assert.Contains("Text: +$10", sold);
             Assert.DoesNotContain("+$10", Play("wait 1", "screen"));
+            Assert.DoesNotContain("[UIImageBubble]", Play("wait 3", "screen"));
 
             var ratings = Play("tap Rating Board", "screen");
             Assert.Contains("[UIRatings]", ratings);
@@ -40,18 +43,19 @@ namespace MilkTea.Tests
         {
             Start();
             Play("wait 10.5");
-            // Every ingredient machine ran dry and called; the three staff answered the first three calls.
+            // The milk tea machines found no stock and called every ingredient machine; the three staff
+            // answered the first three calls.
             Assert.All(Tea.IngredientMachines, m => Assert.NotEqual(MachineState.None, m.CurrentState));
             Assert.All(StaffManager.Instance.Staffs, s => Assert.True(s.IsBusy));
 
-            Play("wait 22");
+            Play("wait 12");
             var first = Tea.IngredientMachines[0];
             Assert.Equal(first.MachineData.stock, first.CurrentStock);
             var fourth = Tea.IngredientMachines[3];
             Assert.Equal(MachineState.Working, fourth.CurrentState);
             Assert.Equal(fourth.InteractPosition, (Vector2)fourth.Staff.transform.position);
 
-            var storage = Play("wait 28", "tap Storage", "screen");
+            var storage = Play("wait 38", "tap Storage", "screen");
             // The default drink, at full quality: every machine level and staff skill meets its needs.
             var tea = Tea.Storage.MilkTeas[0];
             Assert.Equal(10000, tea.id);
