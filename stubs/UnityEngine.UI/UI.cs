@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action call) => listeners.Add(call);
-        public void RemoveListener(Action call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
     }
 
@@ -22,8 +20,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T0>> listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) => listeners.Add(call);
-        public void RemoveListener(Action<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) l(arg); }
     }
 }
@@ -112,8 +108,6 @@ namespace UnityEngine.UI
     public class ToggleGroup : MonoBehaviour
     {
         [NonSerialized] readonly List<Toggle> toggles = new List<Toggle>();
-        [SerializeField] bool m_AllowSwitchOff;
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
         internal void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
         internal void UnregisterToggle(Toggle t) => toggles.Remove(t);
@@ -126,7 +120,6 @@ namespace UnityEngine.UI
 
         public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn).ToList();
         public Toggle GetFirstActiveToggle() => toggles.FirstOrDefault(t => t.isOn);
-        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
     }
 
     public class Slider : Selectable

@@ -22,16 +22,13 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public int depth { get; }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Material : Object
     {
-        readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
         public Texture mainTexture { get; set; }
-        public void SetFloat(string property, float value) => floats[property] = value;
-        public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0;
+        public void SetFloat(string property, float value) { }
     }
 
     public class AnimationClip : Object { }
@@ -73,7 +70,6 @@ namespace UnityEngine
         [NonSerialized] float _rate;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public EmissionModule emission => new EmissionModule(this);
 
         /// <summary>A handle that writes through to its particle system, as in Unity.</summary>

@@ -234,13 +234,6 @@ namespace UnityEngine
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? place)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                CopyFields(so, copy, so.GetType(), new Dictionary<object, object>(), typeof(ScriptableObject));
-                copy.name = so.name;
-                return copy;
-            }
             var sourceRoot = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<object, object>();
             var pairs = new List<(Component, Component)>();

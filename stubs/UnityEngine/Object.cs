@@ -78,8 +78,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -120,8 +118,6 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToList()) Collect(child.gameObject, includeInactive, list);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         /// <summary>The first active scene object with this name.</summary>
         public static GameObject Find(string name) =>
             Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -133,14 +129,12 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string t) => gameObject.CompareTag(t);
     }
 
     public class Behaviour : Component

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static float time => (float)Engine.time;
-        public static int frameCount => Engine.frameCount;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -82,7 +81,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
 
         public static void LogException(Exception exception)
@@ -131,9 +129,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
 
-        public static int GetInt(string key, int defaultValue = 0) =>
-            Prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
-
         public static float GetFloat(string key, float defaultValue = 0) =>
             Prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
 
@@ -156,7 +151,7 @@ namespace UnityEngine
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main =>
-            Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+            Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

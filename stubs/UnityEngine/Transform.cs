@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
 
-        public void SetParent(Transform p) => SetParent(p, true);
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             var world = position;
