@@ -11,15 +11,15 @@ namespace MilkTea
         #region Method
         
         /// <summary>
-        /// An idle machine fetches the next drink and calls for staff. The drink is kept through
-        /// the Calling state so it is not fetched twice.
+        /// An idle machine fetches the next drink, while the storage has room, and calls for staff.
+        /// The drink is kept through the Calling state so it is not fetched twice.
         /// </summary>
         private void Update()
         {
             switch (CurrentState)
             {
                 case MachineState.None:
-                    if (_currentMilkTea != null)
+                    if (_currentMilkTea != null || !MonoSingleton<MilkTeaManager>.Instance.Storage.CanAdd(false))
                         break;
                     _currentMilkTea = MonoSingleton<MilkTeaManager>.Instance.GetMilkTeaToMake();
                     if (_currentMilkTea == null)

@@ -37,8 +37,8 @@ namespace MilkTea
             data.staffs = StaffManager.Instance.Staffs.Select(a => a.StaffData.id).ToArray();
             data.inventoryID = MilkTeaManager.Instance.Inventory.inventory.Select(a => a.Key).ToArray();
             data.inventoryCount = MilkTeaManager.Instance.Inventory.inventory.Select(a => a.Value).ToArray();
-            data.machineID = new int[8];
-            for (int i = 0; i < 8; i++)
+            data.machineID = new int[MilkTeaManager.Instance.Machines.Length];
+            for (int i = 0; i < data.machineID.Length; i++)
             {
                 data.machineID[i] = MilkTeaManager.Instance.Machines[i].MachineData.id;
             }

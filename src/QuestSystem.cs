@@ -73,24 +73,20 @@ namespace MilkTea
             bool flag = false;
             compeleteId.Add(taskData.id);
             curTaskDatas.Remove(taskData);
-            // The loop removes from the list it indexes, so it skips every other entry: with four
-            // waiting tasks, two move and two stay.
-            for (int i = 0; i < restTaskDatas.Count; i++)
+            if (taskData.goldReward > 0)
+            {
+                MonoSingleton<GameManager>.Instance.Statistics.golds += taskData.goldReward;
+
+            }
+            else
+            {
+                MonoSingleton<MilkTeaManager>.Instance.Inventory.AddIngredient(taskData.itemReward[0].Item1,taskData.itemReward[0].Item2);
+            }
+            while (restTaskDatas.Count > 0)
             {
                 flag = true;
-                curTaskDatas.Add(restTaskDatas[i]);
-                restTaskDatas.Remove(restTaskDatas[i]);
-                // The reward is paid once per moved task rather than once per finished quest, and
-                // nothing is paid when no task is waiting.
-                if (taskData.goldReward > 0)
-                {
-                    MonoSingleton<GameManager>.Instance.Statistics.golds += taskData.goldReward;
-
-                }
-                else
-                {
-                    MonoSingleton<MilkTeaManager>.Instance.Inventory.AddIngredient(taskData.itemReward[0].Item1,taskData.itemReward[0].Item2);
-                }
+                curTaskDatas.Add(restTaskDatas[0]);
+                restTaskDatas.RemoveAt(0);
             }
             return flag;
         }

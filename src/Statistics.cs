@@ -65,15 +65,14 @@ namespace MilkTea
         }
 
         /// <summary>
-        /// Type numbers match IsMeet, though type 1 shows the current balance while IsMeet checks
-        /// goldAddCount.
+        /// Type numbers match IsMeet, so type 1 shows goldAddCount as IsMeet checks it.
         /// </summary>
         public int GetProgress(int type)
         {
             switch (type)
             {
                 case 1:
-                    return golds;
+                    return goldAddCount;
                 case 2:
                     return machineUpgrageCount;
 

@@ -173,10 +173,20 @@ namespace MilkTea
         private void OnUnLockBtnClick()// 解锁奶茶按键
         {
           
-            // EnoughAll decides whether the unlock can happen; nothing in this method charges the
-            // cost itself.
+            // EnoughAll decides whether the unlock can happen; what it checked is then charged.
             if (MilkTeaManager.Instance.Inventory.EnoughAll(current))
             {
+                GameManager.Instance.Statistics.golds -= current.unlockGold;
+                if (current.unlockMaterial != null)
+                {
+                    foreach ((int id, int count) in current.unlockMaterial)
+                    {
+                        if (id > 0)
+                        {
+                            MilkTeaManager.Instance.Inventory.UseIngredient(id, count);
+                        }
+                    }
+                }
                 MilkTeaManager.Instance.UnlockMilkTea(current.id);
                 // Re-invoking the active toggle turns this slot to the unlocked panel view right
                 // away.

@@ -100,6 +100,10 @@ namespace MilkTea
             text[0].text = staffData.GetWorkLevel(WorkArea.Ingredient).ToString();
             text[1].text = staffData.GetWorkLevel(WorkArea.Process).ToString();
             text[2].text = staffData.GetWorkLevel(WorkArea.Wrap).ToString();
+            // Toggle order is Ingredient, Process, Wrap, as OnWorkValueChanged reads them.
+            workAreaToggles[0].SetIsOnWithoutNotify(staffData.WorkArea.HasFlag(WorkArea.Ingredient));
+            workAreaToggles[1].SetIsOnWithoutNotify(staffData.WorkArea.HasFlag(WorkArea.Process));
+            workAreaToggles[2].SetIsOnWithoutNotify(staffData.WorkArea.HasFlag(WorkArea.Wrap));
             staffStory.text = staffData.StaffData.story;
             // Cleared first because the loop below appends one line per favoured commodity.
             beGoodText.text = "";

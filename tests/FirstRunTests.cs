@@ -46,10 +46,11 @@ namespace MilkTea.Tests
         public void QuittingSavesAndTheNextStartLoadsTheSave()
         {
             Start();
-            Play("wait 1", "click UIWelceome/Close", "click UIMain/Machine", "click UIMachineUpgrade/Upgrade");
+            Play("wait 1", "click UIWelceome/Close", "click UIMain/Machine", "click UIMachineUpgrade/Upgrade",
+                "click UIMachineUpgrade/Slots/Slot9", "click UIMachineUpgrade/Upgrade");
             var gold = Stats.golds;
-            var machineIds = MilkTeaManager.Instance.Machines.Take(8).Select(m => m.MachineData.id).ToList();
-            Assert.Equal(102, machineIds[0]);
+            var machineIds = MilkTeaManager.Instance.Machines.Select(m => m.MachineData.id).ToList();
+            Assert.Equal((102, 802), (machineIds[0], machineIds[8]));
 
             Restart();
             Assert.True(File.Exists(Path.Combine(DataPath, "aaaa.dat")));
@@ -57,8 +58,8 @@ namespace MilkTea.Tests
             Play("wait 1");
 
             Assert.Equal(gold, Stats.golds);
-            Assert.Equal(1, Stats.machineUpgrageCount);
-            Assert.Equal(machineIds, MilkTeaManager.Instance.Machines.Take(8).Select(m => m.MachineData.id));
+            Assert.Equal(2, Stats.machineUpgrageCount);
+            Assert.Equal(machineIds, MilkTeaManager.Instance.Machines.Select(m => m.MachineData.id));
             Assert.Equal(Assets.LoadData<PresetData>(0).pCommodity, MilkTeaManager.Instance._unlocked);
             Assert.Equal(3, StaffManager.Instance.Staffs.Count);
             Assert.Equal(9010, Game.dollSystem.curDoll.id);

@@ -139,6 +139,8 @@ namespace MilkTea.Tests
             Stats.golds = 500;
             var unlocked = Play("click UIMilkTeaUpgrade/Locked/Unlock", "screen");
             Assert.True(MilkTeaManager.Instance.IsUnlocked(10002));
+            var inventory = MilkTeaManager.Instance.Inventory.inventory;
+            Assert.Equal((0, 5, 5), (Stats.golds, inventory[3005], inventory[3006]));
             Assert.Contains("Unlocked/MakeTime: 5", unlocked);
             Assert.DoesNotContain("Locked/Unlock", unlocked);
         }
@@ -192,6 +194,14 @@ namespace MilkTea.Tests
             Assert.Contains("Favourites: Pearl Milk Tea", screen);
             Assert.Equal(WorkArea.Ingredient, bob.WorkArea);
             Assert.Equal(WorkArea.All, StaffManager.Instance.Staffs[0].WorkArea);
+
+            // Picking a staff shows its own areas and writes nothing back.
+            screen = Play("click UIStaff/List/Slot[0]", "screen");
+            Assert.Contains("Process: on", screen);
+            Assert.Equal(WorkArea.Ingredient, bob.WorkArea);
+            Assert.Contains("Process: off", Play("click UIStaff/List/Slot[1]", "screen"));
+            Play("click UIStaff/Wrap");
+            Assert.Equal(WorkArea.Ingredient | WorkArea.Wrap, bob.WorkArea);
         }
 
         [Fact]

@@ -147,38 +147,40 @@ namespace MilkTea.Tests
         }
 
         [Fact]
-        public void ClaimingAMetQuestPaysAndMovesAWaitingTaskIn()
+        public void ClaimingAMetQuestPaysAndMovesTheWaitingTasksIn()
         {
             Start();
+            Stats.golds = 100;
             var screen = Play("wait 1", Welcome, "click UIMain/Quest", "screen");
             Assert.Contains("List/Slot/Progress: 3/2", screen);
+            // Earn $2500 in total counts gold ever gained (2000), not the balance.
+            Assert.Contains("List/Slot/Progress: 2000/2500", screen);
             Assert.Contains("List/Slot/Claim: button (disabled)", screen);
 
             screen = Play("click UIQuest/List/Slot[0]/Claim", "screen");
-            Assert.Equal(2200, Stats.golds);
+            Assert.Equal(300, Stats.golds);
             Assert.DoesNotContain("Have 2 staff", screen);
             Assert.Contains("List/Slot/Des: Serve a tour group", screen);
+            Assert.Contains("List/Slot/Des: Have 4 staff", screen);
         }
 
         [Fact]
-        public void FinishingAQuestMovesEveryOtherWaitingTaskAndPaysPerMovedTask()
+        public void FinishingAQuestPaysOnceAndMovesEveryWaitingTask()
         {
             Start();
             var quests = Game.questSystem;
             quests.restTaskDatas = new List<TaskData> { Task(4), Task(5), Task(6), Task(1) };
             Assert.True(quests.QuestFinish(Task(2)));
-            Assert.Equal(2000 + 2 * 300, Stats.golds);
-            Assert.Equal(new[] { 5, 1 }, quests.restTaskDatas.Select(t => t.id));
-            Assert.Equal(new[] { 1, 3, 6, 4, 6 }, quests.curTaskDatas.Select(t => t.id));
+            Assert.Equal(2000 + 300, Stats.golds);
+            Assert.Empty(quests.restTaskDatas);
+            Assert.Equal(new[] { 1, 3, 6, 4, 5, 6, 1 }, quests.curTaskDatas.Select(t => t.id));
             Assert.Contains(2, quests.compeleteId);
 
             var pearls = MilkTeaManager.Instance.Inventory.inventory[3004];
-            Assert.True(quests.QuestFinish(Task(3)));
+            Assert.False(quests.QuestFinish(Task(3)));
             Assert.Equal(pearls + 10, MilkTeaManager.Instance.Inventory.inventory[3004]);
-
-            quests.restTaskDatas.Clear();
             Assert.False(quests.QuestFinish(Task(6)));
-            Assert.Equal(2600, Stats.golds);
+            Assert.Equal(2300 + 500, Stats.golds);
         }
 
         [Theory]

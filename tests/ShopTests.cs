@@ -93,6 +93,25 @@ namespace MilkTea.Tests
             Assert.True(car == null);
         }
 
+        [Fact]
+        public void AFullStorageKeepsTheMilkTeaMachinesIdleUntilItsStockIsUpgraded()
+        {
+            Start();
+            int[] Stocks() => Tea.IngredientMachines.Select(m => m.CurrentStock).ToArray();
+            foreach (var machine in Tea.IngredientMachines) machine.CurrentStock = machine.MachineData.stock;
+            for (int i = 0; i < 100; i++) Tea.Storage.AddMilkTea(new MilkTea(10000, 10, false));
+            var stocks = Stocks();
+
+            Play("wait 0.5");
+            Assert.All(Tea.MilkTeaMachines, m => Assert.Equal(MachineState.None, m.CurrentState));
+            Assert.Equal(stocks, Stocks());
+
+            Tea.Storage.Load(802);
+            Play("wait 0.1");
+            Assert.All(Tea.MilkTeaMachines, m => Assert.NotEqual(MachineState.None, m.CurrentState));
+            Assert.NotEqual(stocks, Stocks());
+        }
+
         [Theory]
         [InlineData(new[] { 0, 0, 0 }, -1, false, null, 0)] // -1: no drink
         [InlineData(new[] { 0, 0, 0 }, 2, false, null, 1)]

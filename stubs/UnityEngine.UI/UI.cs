@@ -95,10 +95,17 @@ namespace UnityEngine.UI
             set
             {
                 if (m_IsOn == value) return;
-                m_IsOn = value;
-                if (value && m_Group != null && isActiveAndEnabled) m_Group.NotifyToggleOn(this);
+                SetIsOnWithoutNotify(value);
                 onValueChanged.Invoke(value);
             }
+        }
+
+        /// <summary>Sets the value (and turns the group's others off) without invoking onValueChanged.</summary>
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (value && m_Group != null && isActiveAndEnabled) m_Group.NotifyToggleOn(this);
         }
 
         void OnEnable() { if (m_Group != null) m_Group.RegisterToggle(this); }
