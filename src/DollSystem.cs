@@ -68,7 +68,21 @@ namespace MilkTea
         {
             doll.SetData(Assets.LoadData<DollData>(9010));
             unlockedId.Add(9010);
+            dolls.Add(new DollRuntimeData(9010, 0));
             curDoll = Assets.LoadData<DollData>(9010);
+        }
+
+        /// <summary>
+        /// The record of the level a doll has reached, from its level 1 id: lv counts its upgrades.
+        /// </summary>
+        public DollData GetDoll(int dollDataId)
+        {
+            var dollData = Assets.LoadData<DollData>(dollDataId);
+            for (int i = 0; i < dolls.Find(a => a.id == dollDataId).lv; i++)
+            {
+                dollData = Assets.LoadData<DollData>(dollData.nextLvId);
+            }
+            return dollData;
         }
 
         public bool CanUnLock(DollData dollData)
@@ -98,6 +112,10 @@ namespace MilkTea
             dolls.Add(new DollRuntimeData(dollData.id, 0));
         }
 
+        /// <summary>
+        /// Charges the reached level's cost and raises that doll's level; an equipped doll takes the
+        /// new level's record at once.
+        /// </summary>
         public void UpGrage(DollData dollData)
         {
             MonoSingleton<GameManager>.Instance.Statistics.golds -= dollData.costGold;
@@ -105,14 +123,22 @@ namespace MilkTea
             {
                 MonoSingleton<MilkTeaManager>.Instance.Inventory.UseIngredient(ingredient, amount);
             }
+            int i = dolls.FindIndex(a => GetDoll(a.id).id == dollData.id);
+            dolls[i] = new DollRuntimeData(dolls[i].id, dolls[i].lv + 1);
+            if (curDoll != null && curDoll.id == dollData.id)
+            {
+                SetCurDoll(dollData.nextLvId);
+                doll.SetData(curDoll);
+            }
         }
 
         /// <summary>
-        /// Only the first ingredient cost is checked, unlike CanUnLock, which checks them all.
+        /// The last level (nextLvId 0) can't be upgraded. Only the first ingredient cost is checked,
+        /// unlike CanUnLock, which checks them all.
         /// </summary>
         public bool CanUpgrage(DollData dollData)
         {
-            return MonoSingleton<GameManager>.Instance.Statistics.golds >= dollData.costGold && dollData.costIngre != null && dollData.costIngre.Length > 0 &&
+            return dollData.nextLvId != 0 && MonoSingleton<GameManager>.Instance.Statistics.golds >= dollData.costGold && dollData.costIngre != null && dollData.costIngre.Length > 0 &&
                 MonoSingleton<MilkTeaManager>.Instance.Inventory.Enough(dollData.costIngre[0].Item1, dollData.costIngre[0].Item2);
         }
 

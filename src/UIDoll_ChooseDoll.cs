@@ -78,7 +78,7 @@ namespace MilkTea
             if (isOn == true)
             {
                 // Find out which toggle is selected
-                curDoll = Assets.LoadData<DollData>(int.Parse(toggleGroup.GetFirstActiveToggle().gameObject.name));
+                curDoll = GameManager.Instance.dollSystem.GetDoll(int.Parse(toggleGroup.GetFirstActiveToggle().gameObject.name));
                 Set(curDoll);
             }
         }
@@ -92,7 +92,8 @@ namespace MilkTea
 
         void UpdateBtnState(DollData dollData)
         {
-            bool isLocked = GameManager.Instance.dollSystem.IsLocked(dollData.id);
+            // Only an unlocked doll reaches a level past 1; unlockedId holds level 1 ids.
+            bool isLocked = dollData.level == 1 && GameManager.Instance.dollSystem.IsLocked(dollData.id);
 
             lockedPannel.SetActive(isLocked);
             unlockedPannel.gameObject.SetActive(!isLocked);
@@ -138,14 +139,15 @@ namespace MilkTea
         }
 
         /// <summary>
-        /// The button state is not refreshed here, so the shown cost stays as it was after an
-        /// upgrade.
+        /// After an upgrade the panel shows the new level's effects and the next cost.
         /// </summary>
         void OnLvUpBtnClick()
         {
             if (GameManager.Instance.dollSystem.CanUpgrage(curDoll))
             {
                 GameManager.Instance.dollSystem.UpGrage(curDoll);
+                Set(Assets.LoadData<DollData>(curDoll.nextLvId));
+                ui.UpdateDoll();
                 UIManager.Instance.ShowView<UIWarning>().Set("升级成功");
             }
             else

@@ -38,6 +38,28 @@ namespace MilkTea.Tests
         }
 
         [Fact]
+        public void UpgradingTheEquippedDollRaisesItsLevelUntilTheLastAndARestartKeepsIt()
+        {
+            Start();
+            const string LvUp = "click UIDoll/DollPanel/Unlocked/LvUp";
+            var screen = Play("wait 1", "click UIWelceome/Close", "tap Doll", "click UIDoll/DollBtn", "click UIDoll/DollPanel/List/9010",
+                LvUp, LvUp, "screen");
+            Assert.Contains("DollPanel/Des: 效果: / 基础上门率20 / 宣传上门率30 / 宣传时间100", screen);
+            Assert.Contains("DollPanel/Unlocked/Cost: 升级需要: / 400 / Teax20", screen);
+            Assert.Contains("  Des: 基础上门率20 / 宣传上门率30 / 宣传时间100", screen);
+            Assert.Equal((9012, 100f, 3f, 1700), (Dolls.curDoll.id, Dolls.maxTime, Dolls.tip, Stats.golds));
+
+            Stats.golds = 5000;
+            MilkTeaManager.Instance.Inventory.inventory[3001] = 100;
+            Assert.Contains("Text: 升级失败：金币或材料不足", Play(LvUp, "screen"));
+            Assert.Equal((5000, 100), (Stats.golds, MilkTeaManager.Instance.Inventory.inventory[3001]));
+
+            Restart();
+            Assert.Contains("DollPanel/Des: 效果: / 基础上门率20", Play("wait 1", "tap Doll", "click UIDoll/DollBtn", "screen"));
+            Assert.Equal(9012, Dolls.curDoll.id);
+        }
+
+        [Fact]
         public void MaxTimeGrowsWithTheHelpersQualityAndAddTimeStopsThere()
         {
             Start();
