@@ -16,6 +16,7 @@ namespace MilkTea
 
         bool isMoving = false;
         public bool isAccpet = false;
+        Coroutine moving;
 
         private void Awake()
         {
@@ -47,8 +48,12 @@ namespace MilkTea
         public void StartMove(Vector3 target)
         {
             // Run on CustomerManager so the movement does not depend on this car's own coroutine
-            // state.
-            MonoSingleton<CustomerManager>.Instance.StartCoroutine(Move(target));
+            // state. A car runs one move at a time: a new one ends the running one.
+            if (moving != null)
+            {
+                MonoSingleton<CustomerManager>.Instance.StopCoroutine(moving);
+            }
+            moving = MonoSingleton<CustomerManager>.Instance.StartCoroutine(Move(target));
         }
 
         /// <summary>

@@ -197,8 +197,13 @@ namespace MilkTea
         private void OnRefuseBtnClick()
         {
             // Refusing drops the current car, so the view returns to page 0 and shows whichever
-            // car is now first.
+            // car is now first, or closes when none is left.
             MonoSingleton<CustomerManager>.Instance.RefuseCar();
+            if (MonoSingleton<CustomerManager>.Instance.GetCurCarCount() == 0)
+            {
+                Close();
+                return;
+            }
             InitSlots(MonoSingleton<CustomerManager>.Instance.GetCar(0), 0);
         }
     }

@@ -112,6 +112,28 @@ namespace MilkTea.Tests
             Assert.NotEqual(stocks, Stocks());
         }
 
+        [Fact]
+        public void AcceptingACarThatStillDrivesUnloadsItsGroupOnce()
+        {
+            Start();
+            Play("wait 40", "click UIWelceome/Close", "tap TravelCar", "click UITraveler/Refuse", "click UITraveler/Accept", "wait 10");
+            Assert.Equal(10, Object.FindObjectsOfType<Customer>().Count(c => c.isTravel));
+        }
+
+        [Fact]
+        public void TheGroupsInfoStaysOpenAcrossSlotsAndRefusingTheLastCarClosesThePanel()
+        {
+            Start();
+            var screen = Play("wait 12", "click UIWelceome/Close", "wait 14", "tap TravelCar", "click UITraveler/Slots/Slot1",
+                "click UITraveler/Slots/Slot2", "screen");
+            var second = Assets.LoadData<CustomerData>(Customers.GetCar(0).travelData.customerId[1].customer);
+            Assert.Contains("Info/Name: " + second.name, screen);
+
+            var refused = Play("click UITraveler/Refuse", "screen");
+            Assert.DoesNotContain("error", refused);
+            Assert.DoesNotContain("[UITraveler]", refused);
+        }
+
         [Theory]
         [InlineData(new[] { 0, 0, 0 }, -1, false, null, 0)] // -1: no drink
         [InlineData(new[] { 0, 0, 0 }, 2, false, null, 1)]
