@@ -70,6 +70,14 @@ namespace MilkTea.Host
             Machine("Storage", "Storage", 801, 3, -0.5f);
         }
 
+        /// <summary>The progress bar demo's scene: Demo and its two bars.</summary>
+        public static void BuildDemo()
+        {
+            var demo = new GameObject("Demo").AddComponent<Demo>();
+            demo.Pb = demo.gameObject.AddComponent<ProgressBar>();
+            demo.PbC = demo.gameObject.AddComponent<ProgressBarCircle>();
+        }
+
         static Transform Point(string name, float x, float y)
         {
             var point = new GameObject(name).transform;

@@ -63,11 +63,12 @@ namespace MilkTea
         }
         /// <summary>
         /// Loops a clip on the UI source, and calling again with the same name leaves playback
-        /// running. UISource must already have a clip, or reading its name throws.
+        /// running; a stopped source starts again. UISource must already have a clip, or reading
+        /// its name throws.
         /// </summary>
         public void StartPlay(string clipName)
         {
-            if (UISource.clip.name != clipName)
+            if (UISource.clip.name != clipName || !UISource.isPlaying)
             {
                 if (UISource.isPlaying)
                 {

@@ -1,7 +1,7 @@
 using System.Linq;
 using MilkTea;
+using MilkTea.Host;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace MilkTea.Tests
@@ -35,6 +35,7 @@ namespace MilkTea.Tests
             Play("wait 12");
             Assert.Equal(0, Dolls.remainingTime);
             Assert.Equal("300002_sleep", DollClip);
+            Assert.Contains("sound: inflation", Play("press UIDoll/StaffBtn", "wait 1", "release UIDoll/StaffBtn"));
         }
 
         [Fact]
@@ -187,31 +188,24 @@ namespace MilkTea.Tests
             Assert.Contains("sound: click", Play("click UIMain/Recipe"));
             Assert.DoesNotContain("sound: click", Play("click UIMain/Recipe"));
 
-            Play("click UIStatus/PopularityIcon");
-            var swap = View<UIPopularQuest>().GetComponentsInChildren<ChangeSpriteBtn>().Single();
-            (swap.sp1, swap.sp2) = (new Sprite(), new Sprite());
-            var image = swap.GetComponent<Image>();
-            Play("click UIPopularQuest/All");
-            Assert.Same(swap.sp2, image.sprite);
-            Play("click UIPopularQuest/All");
-            Assert.Same(swap.sp1, image.sprite);
+            var swapped = Play("click UIStatus/PopularityIcon", "click UIPopularQuest/All", "screen");
+            Assert.Contains("All: button NoShowAll", swapped);
+            Assert.Contains("All/Icon: image NoShowAll", swapped);
+            var back = Play("click UIPopularQuest/All", "screen");
+            Assert.Contains("All: button ShowAll", back);
+            Assert.Contains("All/Icon: image ShowAll", back);
         }
 
         [Fact]
         public void TheDemoBarsStartAtFiftyAndFollowTheKeys()
         {
-            Demo demo = null;
-            Engine.LoadScene(() =>
-            {
-                var go = new GameObject("Demo");
-                demo = go.AddComponent<Demo>();
-                demo.Pb = go.AddComponent<ProgressBar>();
-                demo.PbC = go.AddComponent<ProgressBarCircle>();
-            });
-            Play("key KeypadPlus 1");
-            Assert.Equal((70f, 70f), (demo.Pb.BarValue, demo.PbC.BarValue));
-            Play("key KeypadMinus 0.5");
-            Assert.Equal((60f, 60f), (demo.Pb.BarValue, demo.PbC.BarValue));
+            Start(Scene.BuildDemo);
+            var up = Play("key KeypadPlus 1", "screen");
+            Assert.Contains("Demo/ProgressBar: 70", up);
+            Assert.Contains("Demo/ProgressBarCircle: 70", up);
+            var down = Play("key KeypadMinus 0.5", "screen");
+            Assert.Contains("Demo/ProgressBar: 60", down);
+            Assert.Contains("Demo/ProgressBarCircle: 60", down);
         }
     }
 }

@@ -29,12 +29,12 @@ namespace MilkTea.Tests
         protected static GameManager Game => GameManager.Instance;
         protected static Statistics Stats => GameManager.Instance.Statistics;
 
-        /// <summary>Loads the scene on the current data folder, as the start does.</summary>
-        protected void Start()
+        /// <summary>Loads the scene (the game's unless another is given) on the current data folder, as the start does.</summary>
+        protected void Start(Action build = null)
         {
             Engine.Reset();
             Engine.Output = Output;
-            Engine.LoadScene(Scene.Build);
+            Engine.LoadScene(build ?? Scene.Build);
         }
 
         /// <summary>Runs player commands, one a line, and returns what they printed.</summary>

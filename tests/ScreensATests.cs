@@ -19,9 +19,8 @@ namespace MilkTea.Tests
             var screen = Play("wait 1", "tap Storage", "screen");
             Assert.Contains($"Count: {storage.MilkTeas.Count}/100", screen);
             Assert.Contains("Name: Classic Milk Tea", screen);
-            var stars = View<UIStorage>().transform.Find("Teas").GetChild(storage.MilkTeas.Count - 1).Find("Stars");
             Assert.Equal(new[] { "Half4", "Full1", "Full2", "Full3" },
-                Enumerable.Range(0, 10).Select(stars.GetChild).Where(s => s.gameObject.activeSelf).Select(s => s.gameObject.name));
+                Regex.Matches(screen, @"Teas/Tea/Stars/(\w+): image").Select(m => m.Groups[1].Value));
 
             var upgrade = Play("click UIStorage/Upgrade", "screen");
             Assert.DoesNotContain("[UIStorage]", upgrade);
@@ -80,7 +79,8 @@ namespace MilkTea.Tests
             Assert.All(made, m => Assert.Equal((10000, 10), (m.id, m.quality)));
             Assert.Contains("Text: 获得Classic Milk Teax10", done);
             Assert.Contains("Exit: button", done);
-            Assert.True(View<UIHandMake>().starObj.gameObject.activeSelf);
+            Assert.Equal(new[] { "Full1", "Full2", "Full3", "Full4", "Full5" },
+                Regex.Matches(done, @"Stars/(\w+): image").Select(m => m.Groups[1].Value));
         }
 
         [Fact]

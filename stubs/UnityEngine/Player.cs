@@ -191,14 +191,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Prints what is drawn: where the main camera looks, then each Canvas child whose own Canvas is
-        /// enabled (or that has none and is active), by sorting order, then a line per active descendant
-        /// with a text, toggle, slider or button.
+        /// Prints what is drawn: where the main camera looks, the progress bars' values, then each Canvas
+        /// child whose own Canvas is enabled (or that has none and is active), by sorting order, then a
+        /// line per active descendant with a text, toggle, slider, button or image (a button's or image's
+        /// sprite by name when it has one).
         /// </summary>
         public static void Screen(TextWriter output)
         {
             if (Camera.main is { } camera)
                 output.WriteLine(FormattableString.Invariant($"camera: {camera.transform.position.x:0.##}, {camera.transform.position.y:0.##}"));
+            foreach (var bar in Object.FindObjectsOfType<ProgressBar>())
+                output.WriteLine(FormattableString.Invariant($"{bar.gameObject.name}/ProgressBar: {bar.BarValue:0.##}"));
+            foreach (var bar in Object.FindObjectsOfType<ProgressBarCircle>())
+                output.WriteLine(FormattableString.Invariant($"{bar.gameObject.name}/ProgressBarCircle: {bar.BarValue:0.##}"));
             var canvas = GameObject.Find("Canvas");
             if (canvas == null) return;
             var drawn = canvas.transform.children
@@ -221,7 +226,9 @@ namespace UnityEngine
             if (go.GetComponent<Toggle>() is { } toggle) return toggle.isOn ? "on" : "off";
             if (go.GetComponent<Slider>() is { } slider)
                 return $"{slider.value.ToString("0.##", CultureInfo.InvariantCulture)}/{slider.maxValue.ToString("0.##", CultureInfo.InvariantCulture)}";
-            if (go.GetComponent<Button>() is { } button) return button.interactable ? "button" : "button (disabled)";
+            var sprite = go.GetComponent<Image>() is { sprite: { } s } ? " " + s.name : "";
+            if (go.GetComponent<Button>() is { } button) return (button.interactable ? "button" : "button (disabled)") + sprite;
+            if (go.GetComponent<Image>() is { enabled: true }) return "image" + sprite;
             return null;
         }
 
