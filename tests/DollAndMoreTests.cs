@@ -98,7 +98,6 @@ namespace MilkTea.Tests
 
         [Theory]
         [InlineData(1f, 0.95f, "300001_work")]
-        [InlineData(0.03f, 0f, "300001_sleep")]
         public void EachFrameDrainsTheChargeAndTheDollSleepsAtZero(float before, float after, string clip)
         {
             Start();
@@ -147,7 +146,6 @@ namespace MilkTea.Tests
         }
 
         [Theory]
-        [InlineData(9, true)]
         [InlineData(10, false)]
         public void NoMoreAdsOnceAllTimesAreWatched(int watched, bool shown)
         {

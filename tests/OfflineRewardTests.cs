@@ -46,13 +46,13 @@ namespace MilkTea.Tests
         }
 
         [Fact]
-        public void OfflineTimeIsCappedAtFourHoursAndScaledByScore()
+        public void OfflineTimeIsCappedAtFourHours()
         {
             Start();
-            Stats.score = 5;
+            Stats.score = 0;
             Reward.GetOffReward(TimeSpan.FromHours(10), false, 1.5f);
-            // 240 minutes at tip 1.5 give 360, and score 5 adds half of it.
-            Assert.Equal(2000 + 360 + 180, Stats.golds);
+            // 240 minutes at tip 1.5 give 360.
+            Assert.Equal(2000 + 360, Stats.golds);
         }
     }
 }

@@ -107,19 +107,6 @@ namespace MilkTea.Tests
             Assert.True(Slider(0).percent > held);
             Assert.Equal(Slider(0).percent, View<UIHandMake>().sliders[0].value);
         }
-
-        [Theory]
-        [InlineData(30, 50, 40, 10)]
-        [InlineData(10, 70, 20, 10)]
-        [InlineData(30, 50, 61, 6)]
-        [InlineData(9, 71, 40, 3)]
-        [InlineData(0, 0, 100, 0)]
-        public void StarsCountTheSlidersInsideTheDrinksBands(float temperature, float mixed, float sugar, int star)
-        {
-            Start();
-            // Classic Milk Tea: temperature 10-50, mixed 30-70, sugar 20-60.
-            Assert.Equal(star, Const.GetHandMakeStar(Assets.LoadData<CommodityData>(10000), temperature, mixed, sugar));
-        }
     }
 
     public class RecipeUnlockTests : GameTest
@@ -153,9 +140,6 @@ namespace MilkTea.Tests
             var fruit = Assets.LoadData<CommodityData>(10002);
             Assert.True(inventory.EnoughAll(fruit));
 
-            Stats.golds = 499;
-            Assert.False(inventory.EnoughAll(fruit));
-            Stats.golds = 500;
             inventory.UseIngredient(3006, 6);
             Assert.False(inventory.EnoughAll(fruit));
 

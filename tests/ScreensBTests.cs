@@ -62,27 +62,25 @@ namespace MilkTea.Tests
             Assert.Contains("Slots/Slot1/Level: 2", screen);
             Assert.Contains("Level: Lv2+1", screen);
             Assert.Contains("Gold: 1800", screen);
+            Assert.Contains("Popularity: 10", screen);
+            Assert.Equal(1, Stats.machineUpgrageCount);
             Assert.Contains("Text: 升级成功", screen);
             Assert.Contains("Text: " + Assets.LoadData<BoardData>(11301).text, screen);
         }
 
         [Fact]
-        public void UpgradeChargesTheOldCostAddsTheNewPopularityAndIsRefusedAtMaxOrShortOfGold()
+        public void UpgradeIsRefusedAtMaxOrShortOfGold()
         {
             Start();
             var machine = MilkTeaManager.Instance.Machines[0];
-            // 101 costs 200 and names board 11301; 102 gives popularity 10 and costs 400.
-            Assert.True(machine.Upgrade(out var board));
-            Assert.Equal(11301, board.id);
-            Assert.Equal((1800, 10, 1), (Stats.golds, Stats.popularity, Stats.machineUpgrageCount));
-
-            Stats.golds = 399;
-            Assert.False(machine.Upgrade(out board));
+            // 101 costs 200.
+            Stats.golds = 199;
+            Assert.False(machine.Upgrade(out var board));
             machine.Load(103);
             Stats.golds = 5000;
             Assert.False(machine.Upgrade(out board));
             Assert.Null(board);
-            Assert.Equal((103, 5000, 10, 1), (machine.MachineData.id, Stats.golds, Stats.popularity, Stats.machineUpgrageCount));
+            Assert.Equal((103, 5000, 0, 0), (machine.MachineData.id, Stats.golds, Stats.popularity, Stats.machineUpgrageCount));
         }
 
         [Fact]

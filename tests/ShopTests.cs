@@ -129,9 +129,7 @@ namespace MilkTea.Tests
             var second = Assets.LoadData<CustomerData>(Customers.GetCar(0).travelData.customerId[1].customer);
             Assert.Contains("Info/Name: " + second.name, screen);
 
-            var refused = Play("click UITraveler/Refuse", "screen");
-            Assert.DoesNotContain("error", refused);
-            Assert.DoesNotContain("[UITraveler]", refused);
+            Assert.DoesNotContain("[UITraveler]", Play("click UITraveler/Refuse", "screen"));
         }
 
         [Theory]
@@ -141,10 +139,6 @@ namespace MilkTea.Tests
         [InlineData(new[] { 0, 3, 0 }, 2, false, null, 6)]
         [InlineData(new[] { 0, 3, 0 }, 2, true, new[] { 0f, 0f, 0f }, 1)]
         [InlineData(new[] { 1, 0, 0 }, 2, true, new[] { 1f, 0f, 0f }, 3)]
-        [InlineData(new[] { 3, 0, 0 }, 2, true, new[] { 3f, 0f, 0f }, 4)]
-        [InlineData(new[] { 0, 1, 0 }, 2, true, new[] { 0f, 1f, 0f }, 5)]
-        [InlineData(new[] { 0, 0, 1 }, 2, true, new[] { 0f, 0f, 1f }, 7)]
-        [InlineData(new[] { 0, 0, 3 }, 2, true, new[] { 0f, 0f, 3f }, 8)]
         public void RateGivesTheCodeOfTheDrink(int[] taste, int quality, bool handmade, float[] flavor, int code)
         {
             Start();

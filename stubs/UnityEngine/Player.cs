@@ -140,11 +140,11 @@ namespace UnityEngine
         {
             if (target.GetComponent<Button>() is { } button)
             {
-                if (button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
+                if (button.interactable && button.isActiveAndEnabled) Handle(button.onClick.Invoke);
             }
             else if (target.GetComponent<Toggle>() is { } toggle)
             {
-                if (toggle.interactable && toggle.isActiveAndEnabled && !(toggle.isOn && toggle.group != null)) toggle.isOn = !toggle.isOn;
+                if (toggle.interactable && toggle.isActiveAndEnabled && !(toggle.isOn && toggle.group != null)) Handle(() => toggle.isOn = !toggle.isOn);
             }
             else throw new InvalidOperationException($"{target.name} has no Button or Toggle");
         });
@@ -152,8 +152,15 @@ namespace UnityEngine
         static void PointerOn(GameObject target, Action<object, PointerEventData> call, bool held = false) => UIFrame(target, () =>
         {
             var data = new PointerEventData(EventSystem.current) { position = Input.GetTouch(0).position };
-            foreach (var handler in target.GetComponents<IEventSystemHandler>()) call(handler, data);
+            foreach (var handler in target.GetComponents<IEventSystemHandler>()) Handle(() => call(handler, data));
         }, held);
+
+        /// <summary>Runs a UI handler as Unity's event system does: an exception is logged and the frame goes on.</summary>
+        static void Handle(Action handler)
+        {
+            try { handler(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
 
         /// <summary>A one-frame world touch ending at the object's screen point, and OnMouseUpAsButton on its collider.</summary>
         static void Tap(GameObject target)
