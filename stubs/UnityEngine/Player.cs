@@ -233,9 +233,10 @@ namespace UnityEngine
             if (go.GetComponent<Toggle>() is { } toggle) return toggle.isOn ? "on" : "off";
             if (go.GetComponent<Slider>() is { } slider)
                 return $"{slider.value.ToString("0.##", CultureInfo.InvariantCulture)}/{slider.maxValue.ToString("0.##", CultureInfo.InvariantCulture)}";
-            var sprite = go.GetComponent<Image>() is { sprite: { } s } ? " " + s.name : "";
+            var image = go.GetComponent<Image>();
+            var sprite = image is { sprite: { } s } ? " " + s.name : "";
             if (go.GetComponent<Button>() is { } button) return (button.interactable ? "button" : "button (disabled)") + sprite;
-            if (go.GetComponent<Image>() is { enabled: true }) return "image" + sprite;
+            if (image is { enabled: true }) return "image" + sprite;
             return null;
         }
 
