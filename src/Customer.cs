@@ -85,9 +85,8 @@ namespace MilkTea
                 for (int i = 0; i < 3; i++)
                 {
                     float value = milkTea.flavor[i];
-                    // Only levels 1 and 3 on a matching slot count; 0 never does, and other values
-                    // would throw in the switch.
-                    if (value == CustomerData.temperature[i] && value != 0f)
+                    // Only levels 1 and 3 on a matching slot have a code; 0 and 2 give none.
+                    if (value == CustomerData.temperature[i] && (value == 1f || value == 3f))
                     {
                         // Slot 1 at level 3 gives code 6.
                         int index = (i, value) switch
@@ -108,7 +107,7 @@ namespace MilkTea
                 for (int i = 0; i < 3; i++)
                 {
                     int value = data.flavor[i];
-                    if (value == CustomerData.temperature[i] && value != 0)
+                    if (value == CustomerData.temperature[i] && (value == 1 || value == 3))
                     {
                         int index = (i, value) switch
                         {

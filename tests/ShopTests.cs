@@ -139,13 +139,16 @@ namespace MilkTea.Tests
         [InlineData(new[] { 0, 3, 0 }, 2, false, null, 6)]
         [InlineData(new[] { 0, 3, 0 }, 2, true, new[] { 0f, 0f, 0f }, 1)]
         [InlineData(new[] { 1, 0, 0 }, 2, true, new[] { 1f, 0f, 0f }, 3)]
-        public void RateGivesTheCodeOfTheDrink(int[] taste, int quality, bool handmade, float[] flavor, int code)
+        [InlineData(new[] { 0, 2, 0 }, 2, true, new[] { 0f, 2f, 0f }, 1)] // level 2 has no code
+        [InlineData(new[] { 2, 0, 0 }, 2, false, null, 1, 10003)]
+        public void RateGivesTheCodeOfTheDrink(int[] taste, int quality, bool handmade, float[] flavor, int code, int id = 10000)
         {
             Start();
-            // Classic Milk Tea (10000) has the table flavours 1, 3, 1; a handmade one is rated on its own.
+            // Classic Milk Tea (10000) has the table flavours 1, 3, 1 and Cocoa Cream Tea (10003) 2, 2, 3;
+            // a handmade one is rated on its own.
             var customer = Assets.InstantiateGameObject<Customer>("Customer", null);
             customer.CustomerData = new CustomerData { temperature = taste, needQuality = 2 };
-            var drink = quality < 0 ? null : new MilkTea(10000, quality, handmade, flavor);
+            var drink = quality < 0 ? null : new MilkTea(id, quality, handmade, flavor);
             Assert.Equal(code, customer.Rate(drink));
         }
 
