@@ -128,7 +128,7 @@ namespace MilkTea
         {
             float t = Const.GetHandMakeSpeedTime((MakeType)index);
             float total = handMakeDatas[index].speed;
-            float timer = (handMakeDatas[index].speed / 5) * t;
+            float timer = (total / 5) * t;
             while (handMakeDatas[index].speed > 0)
             {
                 timer -= Time.deltaTime;
@@ -139,7 +139,7 @@ namespace MilkTea
                 emission.rateOverTime = handMakeDatas[index].speed / 2;
                 InTap(index);
                 // timer is clamped at 0, so speed reaches exactly 0 and the loop ends.
-                handMakeDatas[index].speed = timer / t * total;
+                handMakeDatas[index].speed = timer / t * 5;
                 yield return null;
             }
             

@@ -71,7 +71,7 @@ namespace MilkTea.Tests
             Play(Buttons.Select(b => "release UIHandMake/" + b).ToArray());
             var ready = Play("wait 3", "screen");
             Assert.Contains("Complete: button", ready);
-            Assert.All(View<UIHandMake>().sliders, s => Assert.InRange(s.value, 30, 50));
+            Assert.All(View<UIHandMake>().sliders, s => Assert.InRange(s.value, 25, 35));
 
             var done = Play("click UIHandMake/Complete", "screen");
             var made = MilkTeaManager.Instance.Storage.MilkTeas.Where(m => m.handmake).ToList();
@@ -97,6 +97,7 @@ namespace MilkTea.Tests
             var held = Slider(0).percent;
             Play("release UIHandMake/Temperature");
             var last = Slider(0).speed;
+            Assert.InRange(last, 9, 10);
             for (int i = 0; i < 50; i++)
             {
                 Play("wait 0.05");
