@@ -129,9 +129,11 @@ namespace MilkTea
                         // 宣传完成，检查奖励
                         CompeleteAnnounce(curPublicity[i].GetIndex(),Assets.LoadData<RegionData>(GameManager.Instance.CurMapData.customerList[curPublicity[i].GetIndex()]));
                         curPublicity[i].Compelete();
-                        var staff = GetPublicStaff(GameManager.Instance.CurMapData.id, curPublicity[i].GetIndex());
-                        ui.UpdateHead(curPublicity[i].GetIndex(),staff ==null,staff);
+                        int index = curPublicity[i].GetIndex();
                         curPublicity.RemoveAt(i);
+                        // The head stays while another staff still promotes this region.
+                        var staff = GetPublicStaff(GameManager.Instance.CurMapData.id, index);
+                        ui.UpdateHead(index,staff !=null,staff);
                         i--;
                     }
                 }

@@ -91,12 +91,17 @@ namespace MilkTea.Tests
                 "click UIPublicity/ChooseStaff/Start/One");
             var amy = StaffManager.Instance.Staffs[0];
             Assert.True(amy.IsAnnouncing());
+            // A second staff promotes the same region for longer: its head stays when Amy's time is up.
+            Play("click UIPublicity/Announce", "click UIPublicity/ChooseStaff/Staffs/Staff[1]", "click UIPublicity/ChooseStaff/Start/Two");
 
             Play("wait 10.1");
             Assert.False(amy.IsAnnouncing());
+            Assert.True(StaffManager.Instance.Staffs[1].IsAnnouncing());
             Assert.Equal(53, MapManager.Instance.GetProgress(100, 1));
             Assert.Equal(20, Stats.popularity);
-            Assert.Contains("Region2/Text: 广告覆盖53 / 人流量+20 / 人气+50", Play(Region + "1", Region + "2", "screen"));
+            var screen = Play(Region + "1", Region + "2", "screen");
+            Assert.Contains("Region2/Text: 广告覆盖53 / 人流量+20 / 人气+50", screen);
+            Assert.Contains("MapModel_100/Head2: image", screen);
         }
 
         [Fact]
