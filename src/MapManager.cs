@@ -210,15 +210,15 @@ namespace MilkTea
 
             /// <summary>
             /// Returns false once the target time is reached, after adding the staff's quality sum
-            /// to the region. The caller must then remove the entry, or the sum is added again on
-            /// every later call.
+            /// times the flyer's multiplier to the region. The caller must then remove the entry, or
+            /// the sum is added again on every later call.
             /// </summary>
             public bool UpdateTime()
             {
                 _timer += Time.deltaTime;
                 if (_timer >= _targeTime)
                 {
-                    mapRegionProgress.AddProgress(index, staff.GetQualitySum());
+                    mapRegionProgress.AddProgress(index, (int)(staff.GetQualitySum() * multi));
                     return false;
                 }
                 return true;
