@@ -45,8 +45,8 @@ namespace MilkTea
         }
 
         /// <summary>
-        /// Builds a summed copy n, but returns a. Of the counter fields, only leafLetCount is
-        /// summed into n.
+        /// A new object holding the field-by-field sums; goldAddCount is summed after golds, whose
+        /// setter would otherwise count the summed gold as gained.
         /// </summary>
         public static Statistics operator +(Statistics a, Statistics b)
         {
@@ -61,7 +61,11 @@ namespace MilkTea
             n.crowdsIncrease = a.crowdsIncrease + b.crowdsIncrease;
             n.visitsIncrease = a.visitsIncrease + b.visitsIncrease;
             n.leafLetCount = a.leafLetCount + b.leafLetCount;
-            return a;
+            n.machineUpgrageCount = a.machineUpgrageCount + b.machineUpgrageCount;
+            n.staffCount = a.staffCount + b.staffCount;
+            n.travelCount = a.travelCount + b.travelCount;
+            n.goldAddCount = a.goldAddCount + b.goldAddCount;
+            return n;
         }
 
         /// <summary>

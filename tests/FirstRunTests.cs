@@ -48,7 +48,7 @@ namespace MilkTea.Tests
             Start();
             Play("wait 1", "click UIWelceome/Close", "click UIMain/Machine", "click UIMachineUpgrade/Upgrade",
                 "click UIMachineUpgrade/Slots/Slot9", "click UIMachineUpgrade/Upgrade");
-            var gold = Stats.golds;
+            var (gold, gained) = (Stats.golds, Stats.goldAddCount);
             var machineIds = MilkTeaManager.Instance.Machines.Select(m => m.MachineData.id).ToList();
             Assert.Equal((102, 802), (machineIds[0], machineIds[8]));
 
@@ -57,7 +57,7 @@ namespace MilkTea.Tests
             Assert.True(File.Exists(Path.Combine(DataPath, "PlayerPrefs.json")));
             Play("wait 1");
 
-            Assert.Equal(gold, Stats.golds);
+            Assert.Equal((gold, gained), (Stats.golds, Stats.goldAddCount));
             Assert.Equal(2, Stats.machineUpgrageCount);
             Assert.Equal(machineIds, MilkTeaManager.Instance.Machines.Select(m => m.MachineData.id));
             Assert.Equal(Assets.LoadData<PresetData>(0).pCommodity, MilkTeaManager.Instance._unlocked);
