@@ -93,6 +93,8 @@ namespace MilkTea
                 {
                     mapTrans.GetChild(0).gameObject.SetActive(false);
                     Destroy(mapTrans.GetChild(0).gameObject);
+                    // Destroy waits for the frame's end; detached now, the new model is child 0 at once.
+                    mapTrans.GetChild(0).parent = null;
                 }
 
                 model = Instantiate(Assets.LoadAsset<GameObject>("Assets/Prefabs/Regions/MapModel_" + id.ToString() + ".prefab"), mapTrans);
