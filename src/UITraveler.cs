@@ -110,8 +110,6 @@ namespace MilkTea
                 }
             }
             UpdateInfo(car.travelData);
-            // OnStart runs before curIndex is updated, so its button states use the page shown
-            // before this one.
             OnStart(car, index);
             curIndex = index;
         }
@@ -154,7 +152,7 @@ namespace MilkTea
         {
             // Accept and refuse only appear on the first page and only before that car is
             // accepted.
-            if (curIndex == 0 && !travelCar.isAccpet)
+            if (index == 0 && !travelCar.isAccpet)
             {
                 accpetBtn.gameObject.SetActive(true);
 
@@ -164,12 +162,12 @@ namespace MilkTea
                 accpetBtn.gameObject.SetActive(false);
             }
 
-                stateTextObj.gameObject.SetActive(curIndex == 0 && !MonoSingleton<CustomerManager>.Instance.isCompelete());
+                stateTextObj.gameObject.SetActive(index == 0 && !MonoSingleton<CustomerManager>.Instance.isCompelete());
                 getRewardBtn.gameObject.SetActive(MonoSingleton<CustomerManager>.Instance.isCompelete());
                 adGetRewardBtn.gameObject.SetActive(MonoSingleton<CustomerManager>.Instance.isCompelete());
                 // Paging is blocked once the first car has been accepted.
                 nextPageBtn.gameObject.SetActive(!MonoSingleton<CustomerManager>.Instance.GetCar(0).isAccpet);
-                refuseBtn.gameObject.SetActive(curIndex == 0 && !travelCar.isAccpet);
+                refuseBtn.gameObject.SetActive(index == 0 && !travelCar.isAccpet);
 
             perfectFinishObj.gameObject.SetActive(false);
             normalFinishObj.gameObject.SetActive(false);

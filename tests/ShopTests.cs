@@ -239,7 +239,11 @@ namespace MilkTea.Tests
             Play("tap TravelCar", "click UITraveler/NextPage");
             Assert.Equal(1, View<UITraveler>().curIndex);
             Assert.Contains($"UnitMoney: ￥{second.goldReward}/每人", Screen());
-            Play("click UITraveler/NextPage");
+            // Closed on the second page and opened again on the first car: it can be accepted or refused.
+            var reopened = Play("click UITraveler/Close", "tap TravelCar", "screen");
+            Assert.Contains("Accept: button", reopened);
+            Assert.Contains("Refuse: button", reopened);
+            Play("click UITraveler/NextPage", "click UITraveler/NextPage");
             Assert.Equal(0, View<UITraveler>().curIndex);
 
             var refused = Customers.GetCar(0);
