@@ -28,11 +28,11 @@ namespace MilkTea
 
         private void OnCloseBtnClick()
         {
-            // A followId above zero loads the next board instead of closing; the current board's
-            // text is shown with the next board's picture.
+            // A followId above zero loads the next board, its text and picture, instead of closing.
             if(board != null && board.followId > 0)
             {
-                Set(board.text, Assets.LoadData<BoardData>(board.followId));
+                var next = Assets.LoadData<BoardData>(board.followId);
+                Set(next.text, next);
                 return;
             }
             board = null;
