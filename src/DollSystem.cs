@@ -133,13 +133,13 @@ namespace MilkTea
         }
 
         /// <summary>
-        /// The last level (nextLvId 0) can't be upgraded. Only the first ingredient cost is checked,
-        /// unlike CanUnLock, which checks them all.
+        /// The last level (nextLvId 0) can't be upgraded. Every ingredient cost is checked, as
+        /// UpGrage charges them all.
         /// </summary>
         public bool CanUpgrage(DollData dollData)
         {
             return dollData.nextLvId != 0 && MonoSingleton<GameManager>.Instance.Statistics.golds >= dollData.costGold && dollData.costIngre != null && dollData.costIngre.Length > 0 &&
-                MonoSingleton<MilkTeaManager>.Instance.Inventory.Enough(dollData.costIngre[0].Item1, dollData.costIngre[0].Item2);
+                dollData.costIngre.All(c => MonoSingleton<MilkTeaManager>.Instance.Inventory.Enough(c.Item1, c.Item2));
         }
 
         /// <summary>

@@ -82,15 +82,16 @@ namespace MilkTea.Tests
         }
 
         [Fact]
-        public void UnlockNeedsEveryIngredientButUpgradeOnlyTheFirst()
+        public void UnlockAndUpgradeNeedEveryIngredient()
         {
             Start();
             var doll = Assets.LoadData<DollData>(9020);
             MilkTeaManager.Instance.Inventory.inventory[3003] = 0;
             Assert.False(Dolls.CanUnLock(doll));
-            Assert.True(Dolls.CanUpgrage(doll));
+            Assert.False(Dolls.CanUpgrage(doll));
 
             MilkTeaManager.Instance.Inventory.inventory[3003] = 5;
+            Assert.True(Dolls.CanUpgrage(doll));
             Stats.golds = doll.costGold - 1;
             Assert.False(Dolls.CanUnLock(doll));
             Assert.False(Dolls.CanUpgrage(doll));
