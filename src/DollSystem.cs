@@ -201,7 +201,7 @@ namespace MilkTea
 
         public Statistics GetStatistics()
         {
-            return new Statistics() { popularity = curDoll.effect[0], visitRate = curDoll.effect[0] };
+            return new Statistics() { popularity = curDoll.effect[0], visitRate = (int)GetVisitRate() };
         }
 
         private bool IsTired()
