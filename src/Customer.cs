@@ -34,6 +34,12 @@ namespace MilkTea
         void OnDisable()
         {
             ClearTalk();
+            // Disabling stops MoneyCoroutine, which would have closed the money bubble.
+            if (_moneyBubble != null)
+            {
+                _moneyBubble.Close();
+                _moneyBubble = null;
+            }
         }
 
         /// <summary>
