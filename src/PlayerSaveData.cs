@@ -59,7 +59,7 @@ namespace MilkTea
             if (File.Exists(Application.persistentDataPath + "/aaaa.dat"))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file =
+                using FileStream file =
                     File.Open(Application.persistentDataPath + "/aaaa.dat", FileMode.Open);
 
                 PlayerSaveData data = bf.Deserialize(file) as PlayerSaveData;
