@@ -133,13 +133,12 @@ namespace MilkTea
         }
 
         /// <summary>
-        /// The last level (nextLvId 0) can't be upgraded. Every ingredient cost is checked, as
-        /// UpGrage charges them all.
+        /// The last level (nextLvId 0) can't be upgraded. The gold and every ingredient cost are
+        /// checked as CanUnLock checks them, since UpGrage charges them all.
         /// </summary>
         public bool CanUpgrage(DollData dollData)
         {
-            return dollData.nextLvId != 0 && MonoSingleton<GameManager>.Instance.Statistics.golds >= dollData.costGold && dollData.costIngre != null && dollData.costIngre.Length > 0 &&
-                dollData.costIngre.All(c => MonoSingleton<MilkTeaManager>.Instance.Inventory.Enough(c.Item1, c.Item2));
+            return dollData.nextLvId != 0 && dollData.costIngre != null && dollData.costIngre.Length > 0 && CanUnLock(dollData);
         }
 
         /// <summary>
