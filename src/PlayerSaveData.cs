@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace MilkTea
@@ -29,7 +30,7 @@ namespace MilkTea
 
         public static void Save()
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { SurrogateSelector = RecordSurrogate.Selector() };
             FileStream file = File.Create(Application.persistentDataPath + "/aaaa.dat");
 
             PlayerSaveData data = new PlayerSaveData();
@@ -43,6 +44,11 @@ namespace MilkTea
                 data.machineID[i] = MilkTeaManager.Instance.Machines[i].MachineData.id;
             }
             data.statistics = GameManager.Instance.Statistics;
+            data.compeleteId = GameManager.Instance.questSystem.compeleteId.ToArray();
+            data.curTaskDatas = GameManager.Instance.questSystem.curTaskDatas.ToArray();
+            data.restTaskDatas = GameManager.Instance.questSystem.restTaskDatas.ToArray();
+            data.finishedPopularDatas = GameManager.Instance.questSystem.finishedPopularDatas.ToArray();
+            data.todoPopularDatas = GameManager.Instance.questSystem.todoPopularDatas.ToArray();
             data.dollRemainingTime = GameManager.Instance.dollSystem.remainingTime;
             data.unlocked_doll_Id = GameManager.Instance.dollSystem.unlockedId.ToArray();
             data.dolls = GameManager.Instance.dollSystem.dolls.ToArray();
@@ -58,7 +64,7 @@ namespace MilkTea
         {
             if (File.Exists(Application.persistentDataPath + "/aaaa.dat"))
             {
-                BinaryFormatter bf = new BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter { SurrogateSelector = RecordSurrogate.Selector() };
                 using FileStream file =
                     File.Open(Application.persistentDataPath + "/aaaa.dat", FileMode.Open);
 
@@ -95,6 +101,33 @@ namespace MilkTea
                     GameManager.Instance.LoadData(data);
                 file.Flush();
                 file.Close();
+            }
+        }
+
+        /// <summary>
+        /// Quest and popularity records are table assets, which the formatter cannot write: the save
+        /// keeps each record's id, and loading takes the record back from its table.
+        /// </summary>
+        class RecordSurrogate : ISerializationSurrogate
+        {
+            public static SurrogateSelector Selector()
+            {
+                SurrogateSelector selector = new SurrogateSelector();
+                StreamingContext context = new StreamingContext(StreamingContextStates.All);
+                selector.AddSurrogate(typeof(TaskData), context, new RecordSurrogate());
+                selector.AddSurrogate(typeof(PopularityData), context, new RecordSurrogate());
+                return selector;
+            }
+
+            public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
+            {
+                info.AddValue("id", obj is TaskData task ? task.id : ((PopularityData)obj).id);
+            }
+
+            public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
+            {
+                int id = info.GetInt32("id");
+                return obj is TaskData ? Assets.LoadData<TaskData>(id) : Assets.LoadData<PopularityData>(id);
             }
         }
     }

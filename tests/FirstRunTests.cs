@@ -47,7 +47,8 @@ namespace MilkTea.Tests
         {
             Start();
             Play("wait 1", "click UIWelceome/Close", "click UIMain/Machine", "click UIMachineUpgrade/Upgrade",
-                "click UIMachineUpgrade/Slots/Slot9", "click UIMachineUpgrade/Upgrade");
+                "click UIMachineUpgrade/Slots/Slot9", "click UIMachineUpgrade/Upgrade",
+                "click UIMain/Quest", "click UIQuest/List/Slot[0]/Claim", "click UIStatus/PopularityIcon", "click UIPopularQuest/List/Slot[0]/Claim");
             var (gold, gained) = (Stats.golds, Stats.goldAddCount);
             var machineIds = MilkTeaManager.Instance.Machines.Select(m => m.MachineData.id).ToList();
             Assert.Equal((102, 802), (machineIds[0], machineIds[8]));
@@ -65,6 +66,12 @@ namespace MilkTea.Tests
             Assert.Equal(9010, Game.dollSystem.curDoll.id);
             Assert.Contains(9010, Game.dollSystem.unlockedId);
             Assert.Null(View<UIWelceome>());
+            // The claimed quest (id 1) and popularity reward (level 0) stay claimed, the waiting tasks stay moved in.
+            var quests = Game.questSystem;
+            Assert.Equal(new[] { 1 }, quests.compeleteId);
+            Assert.Equal(new[] { 2, 3, 6, 4, 5 }, quests.curTaskDatas.Select(t => t.id));
+            Assert.Equal(new[] { 0 }, quests.finishedPopularDatas.Select(p => p.id));
+            Assert.Equal(new[] { 20, 50, 100 }, quests.todoPopularDatas.Select(p => p.id));
         }
     }
 }
