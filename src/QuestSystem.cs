@@ -106,12 +106,11 @@ namespace MilkTea
         }
 
         /// <summary>
-        /// A popularity reward is met once current popularity reaches the threshold stored in its
-        /// type field.
+        /// A popularity reward is met once current popularity reaches its fame level, the id.
         /// </summary>
         public static bool IsMeet(PopularityData popularityData)
         {
-            return MonoSingleton<GameManager>.Instance.Statistics.popularity >= popularityData.type;
+            return MonoSingleton<GameManager>.Instance.Statistics.popularity >= popularityData.id;
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace MilkTea
 
         void UpdateInfo(PopularityData data)
         {
-            targetText.text = data.type.ToString();
+            targetText.text = data.id.ToString();
             rewardText.text = data.reword.ToString();
         }
 

@@ -208,10 +208,14 @@ namespace MilkTea.Tests
         public void AMetPopularityRewardPaysOnceAndShowsClaimed()
         {
             Start();
-            Assert.Contains("List/Slot/State: 未领取", Play("wait 1", Welcome, "click UIStatus/PopularityIcon", "screen"));
+            var screen = Play("wait 1", Welcome, "click UIStatus/PopularityIcon", "screen");
+            Assert.Contains("List/Slot/State: 未领取", screen);
+            // Popularity 5 reaches fame level 0 alone; level 20 is listed but can't be claimed yet.
+            Assert.Single(screen.Split('\n'), line => line.Contains("Claim: button"));
+            Assert.Contains("List/Slot/Target: 20", screen);
             var tea = MilkTeaManager.Instance.Inventory.inventory[3001];
 
-            var screen = Play("click UIPopularQuest/List/Slot[0]/Claim", "click UIPopularQuest/List/Slot[0]/Claim", "screen");
+            screen = Play("click UIPopularQuest/List/Slot[0]/Claim", "click UIPopularQuest/List/Slot[0]/Claim", "screen");
             Assert.Equal(2100, Stats.golds);
             Assert.Equal(tea + 5, MilkTeaManager.Instance.Inventory.inventory[3001]);
             Assert.Contains("List/Slot/State: 已领取", screen);
