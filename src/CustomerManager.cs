@@ -182,6 +182,8 @@ namespace MilkTea
             {
                 carStopPoss[a] = carPosTrans[a].position;
             }
+            // Tour customers get off the accepted car, which stands at the first stop.
+            carPosition = carStopPoss[0];
         }
 
         private void Update()
