@@ -19,14 +19,14 @@ namespace MilkTea
         /// </summary>
         public void Set(float progress,float max = 1)
         {
-            sp.material.SetFloat("_Angle", progress / max * 360);;
+            sp.material.SetFloat("_Angle", progress / max * 360);
         }
 
         IEnumerator ProgressMove(float targetSize)
         {
             while (sp.size.x < targetSize)
             {
-                print(sp.size);;
+                print(sp.size);
                 sp.size = new Vector2(Mathf.Lerp(sp.size.x, targetSize, 0.1f), 0 );
                 yield return null;
             }
