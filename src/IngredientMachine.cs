@@ -54,7 +54,7 @@ namespace MilkTea
 
             SetProgressState(true);
             // Progress shows the fill fraction, e.g. 30 of 120 stock gives 0.25.
-            UpdateProgress((float)CurrentStock / (float)MachineData.stock);
+            UpdateProgress((float)CurrentStock / MachineData.stock);
 
             _timer = 0;
             workingTextObj.SetActive(true);
@@ -85,7 +85,7 @@ namespace MilkTea
                     break;
                 case MachineState.Working:
                     Product();
-                    UpdateProgress((float)CurrentStock / (float)MachineData.stock);
+                    UpdateProgress((float)CurrentStock / MachineData.stock);
                     break;
             }
 

@@ -104,7 +104,7 @@ namespace MilkTea
 
         public bool IsRegionProgressOver50(int id, int regionID, int index)
         {
-            return ((float)mapProgress[id].GetProgress(index) / (float)Assets.LoadData<RegionData>(regionID).needPoint) >= 0.5f;
+            return ((float)mapProgress[id].GetProgress(index) / Assets.LoadData<RegionData>(regionID).needPoint) >= 0.5f;
         }
         
         public void StartAnnounce(int mapId,Staff staff, float time, int index, float multi)

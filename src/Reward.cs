@@ -22,7 +22,7 @@ namespace MilkTea
 
             if (ts.TotalMinutes <= 240)
             {
-                offlineTime = (int)(1f * ts.TotalMinutes * tip);//计算离线挂机奖励
+                offlineTime = (int)(ts.TotalMinutes * tip);//计算离线挂机奖励
                 reward = Const.GetRateOfflineReward(GameManager.Instance.Statistics.score,offlineTime);//计算离线积分奖励
                 GameManager.Instance.Statistics.golds += (ad ? 2 : 1) * (int)(offlineTime + reward);
             }
@@ -57,7 +57,7 @@ namespace MilkTea
         /// </summary>
         public static int GetOffRewardStr(TimeSpan ts, float tip)
         {
-            return ts.TotalMinutes <= 240 ? (int)(1f * ts.TotalMinutes * tip) : (int)(240 * tip);
+            return ts.TotalMinutes <= 240 ? (int)(ts.TotalMinutes * tip) : (int)(240 * tip);
         }
 
         /// <summary>

@@ -22,9 +22,8 @@ namespace MilkTea
         /// </summary>
         public void UpdateAlphaAndPos()
         {
-            Image image1 = (Image)image;
-            image1.color -=  new Color(0,0,0,0.001f);
-            base.transform.position += new Vector3(0, 0.5f, 0);
+            image.color -=  new Color(0,0,0,0.001f);
+            transform.position += new Vector3(0, 0.5f, 0);
         }
     }
 }
