@@ -1,5 +1,4 @@
 using Sirenix.OdinInspector;
-using System;
 
 namespace MilkTea
 {
@@ -25,7 +24,7 @@ namespace MilkTea
 
         public int bigRard;                // 大奖品类型[是游戏币，材料种类，材料，顾客]
 
-        public (Int32, Int32)[] bigIngredient;      //大奖品材料
+        public (int, int)[] bigIngredient;      //大奖品材料
 
     }
 }
