@@ -87,16 +87,16 @@ namespace MilkTea
                 _currentStaff = staffGroup.GetFirstActiveToggle().GetComponent<StaffUISlot>().staff;
 
                 // 转换选项状态
+                int mapId;
+                int regionIndex;
                 int regionId;
-                int flyersType;
-                int second;
                 // Exactly one of the start, in-progress and complete panels ends up visible.
-                if (_currentStaff.IsAnnouncing(out regionId, out flyersType, out second))
+                if (_currentStaff.IsAnnouncing(out mapId, out regionIndex, out regionId))
                 {
                     anounceStartObj.SetActive(false);
 
                     // 判断是否已经排满
-                    if (MonoSingleton<MapManager>.Instance.IsRegionProgressMax(regionId, second, flyersType))
+                    if (MonoSingleton<MapManager>.Instance.IsRegionProgressMax(mapId, regionId, regionIndex))
                     {
                         anounceCompeleteObj.SetActive(true);
                         anouncingObj.SetActive(false);
