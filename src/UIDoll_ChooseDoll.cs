@@ -50,18 +50,18 @@ namespace MilkTea
         /// </summary>
         public void InitSlots()
         {
-            foreach (var kvp in Assets.LoadDatas<DollData>())
+            foreach (var dollData in Assets.LoadDatas<DollData>())
             {
                 // Only level 1 entries get a slot, so each mascot is listed once whatever its
                 // number of levels.
-                if (kvp.level != 1) continue;
+                if (dollData.level != 1) continue;
                 Toggle slot = Instantiate(prefab, dollList);
                 slot.GetComponent<Toggle>().onValueChanged.AddListener(OnDollChanged);
                 slot.gameObject.SetActive(true);
                 // The slot name holds the id; OnDollChanged parses it back, so it must stay a
                 // plain integer.
-                slot.name = kvp.id.ToString();
-                slot.transform.Find("DollImage").GetComponent<Image>().sprite = Assets.GetSprite(kvp.image + "_Icon");
+                slot.name = dollData.id.ToString();
+                slot.transform.Find("DollImage").GetComponent<Image>().sprite = Assets.GetSprite(dollData.image + "_Icon");
                 slot.transform.Find("Label").GetComponent<Text>().text = "";
             }
             // The hidden template is moved to the end so child 0 is the first real slot.

@@ -63,13 +63,13 @@ namespace MilkTea
         public void UpdateText(int index)
         {
             _curIndex = index;
-            var id = MonoSingleton<MilkTeaManager>.Instance.Machines[_curIndex].MachineData;
-            levelText.text = "Lv" + id.level+ "+1";
-            costMoneyText.text = "￥" + id.upgrade;
-            storgeText.text = id.stock + "+" + id.stockUp;
-            tipText.text = "+" + id.tipUp;
-            popularityText.text = "+" + id.popularity;
-            rewardText.text = Const.GetMachineRewardText(id);
+            var machineData = MonoSingleton<MilkTeaManager>.Instance.Machines[_curIndex].MachineData;
+            levelText.text = "Lv" + machineData.level+ "+1";
+            costMoneyText.text = "￥" + machineData.upgrade;
+            storgeText.text = machineData.stock + "+" + machineData.stockUp;
+            tipText.text = "+" + machineData.tipUp;
+            popularityText.text = "+" + machineData.popularity;
+            rewardText.text = Const.GetMachineRewardText(machineData);
         }
 
         protected override void OnShow()

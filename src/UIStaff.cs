@@ -95,23 +95,23 @@ namespace MilkTea
             Clear();
         }
 
-        private void UpdateInfo(Staff staffData)
+        private void UpdateInfo(Staff staff)
         {
-            text[0].text = staffData.GetWorkLevel(WorkArea.Ingredient).ToString();
-            text[1].text = staffData.GetWorkLevel(WorkArea.Process).ToString();
-            text[2].text = staffData.GetWorkLevel(WorkArea.Wrap).ToString();
+            text[0].text = staff.GetWorkLevel(WorkArea.Ingredient).ToString();
+            text[1].text = staff.GetWorkLevel(WorkArea.Process).ToString();
+            text[2].text = staff.GetWorkLevel(WorkArea.Wrap).ToString();
             // Toggle order is Ingredient, Process, Wrap, as OnWorkValueChanged reads them.
-            workAreaToggles[0].SetIsOnWithoutNotify(staffData.WorkArea.HasFlag(WorkArea.Ingredient));
-            workAreaToggles[1].SetIsOnWithoutNotify(staffData.WorkArea.HasFlag(WorkArea.Process));
-            workAreaToggles[2].SetIsOnWithoutNotify(staffData.WorkArea.HasFlag(WorkArea.Wrap));
-            staffStory.text = staffData.StaffData.story;
+            workAreaToggles[0].SetIsOnWithoutNotify(staff.WorkArea.HasFlag(WorkArea.Ingredient));
+            workAreaToggles[1].SetIsOnWithoutNotify(staff.WorkArea.HasFlag(WorkArea.Process));
+            workAreaToggles[2].SetIsOnWithoutNotify(staff.WorkArea.HasFlag(WorkArea.Wrap));
+            staffStory.text = staff.StaffData.story;
             // Cleared first because the loop below appends one line per favoured commodity.
             beGoodText.text = "";
-            foreach (int commodityId in staffData.StaffData.beGood) 
+            foreach (int commodityId in staff.StaffData.beGood) 
             {
                 beGoodText.text += Assets.LoadData<CommodityData>(commodityId).name + "\n";
             }
-            staffImage.sprite = Assets.GetSprite(staffData.StaffData.image.ToString() + "_Icon");
+            staffImage.sprite = Assets.GetSprite(staff.StaffData.image.ToString() + "_Icon");
         }
 
         /// <summary>
