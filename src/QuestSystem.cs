@@ -70,7 +70,7 @@ namespace MilkTea
         /// </summary>
         public bool QuestFinish(TaskData taskData)
         {
-            bool flag = false;
+            bool tasksMoved = false;
             compeleteId.Add(taskData.id);
             curTaskDatas.Remove(taskData);
             if (taskData.goldReward > 0)
@@ -84,23 +84,23 @@ namespace MilkTea
             }
             while (restTaskDatas.Count > 0)
             {
-                flag = true;
+                tasksMoved = true;
                 curTaskDatas.Add(restTaskDatas[0]);
                 restTaskDatas.RemoveAt(0);
             }
-            return flag;
+            return tasksMoved;
         }
-        public void QuestFinish(PopularityData taskData)
+        public void QuestFinish(PopularityData popularityData)
         {
-            finishedPopularDatas.Add(taskData);
-            todoPopularDatas.Remove(taskData);
-            if (taskData.goldReward > 0)
+            finishedPopularDatas.Add(popularityData);
+            todoPopularDatas.Remove(popularityData);
+            if (popularityData.goldReward > 0)
             {
-                MonoSingleton<GameManager>.Instance.Statistics.golds += taskData.goldReward;
+                MonoSingleton<GameManager>.Instance.Statistics.golds += popularityData.goldReward;
             }
-            if (taskData.itemReward != null&&taskData.itemReward.Length>0)
+            if (popularityData.itemReward != null&&popularityData.itemReward.Length>0)
             {
-                MonoSingleton<MilkTeaManager>.Instance.Inventory.AddIngredient(taskData.itemReward[0].Item1, taskData.itemReward[0].Item2);
+                MonoSingleton<MilkTeaManager>.Instance.Inventory.AddIngredient(popularityData.itemReward[0].Item1, popularityData.itemReward[0].Item2);
             }
             
         }

@@ -71,17 +71,17 @@ namespace MilkTea
         {
             var staffs = new List<int>(3);
             // Loads the StaffData for each id on every call to check its popularity requirement.
-            List<int> ints = MonoSingleton<GameManager>.Instance.CurMapData.seniorHireList.Where(a=>!lockedStaff.Contains(a)&&
+            List<int> candidates = MonoSingleton<GameManager>.Instance.CurMapData.seniorHireList.Where(a=>!lockedStaff.Contains(a)&&
             Assets.LoadData<StaffData>(a).popularity<= MonoSingleton<GameManager>.Instance.Statistics.popularity).ToList();
             for (int i = 0; i < 3; i++)
             {
-                if (ints.Count > 0)
+                if (candidates.Count > 0)
                 {
                     // The int overload of Range excludes the upper bound, so the index is always
                     // valid.
-                    int random = UnityEngine.Random.Range(0, ints.Count);
-                    staffs.Add(ints[random]);
-                    ints.RemoveAt(random);
+                    int random = UnityEngine.Random.Range(0, candidates.Count);
+                    staffs.Add(candidates[random]);
+                    candidates.RemoveAt(random);
                 }
             }
             var result = new int[3];
@@ -106,15 +106,15 @@ namespace MilkTea
         public int[] GetRandomStaffNormal(out int count)
         {
             var staffs = new List<int>(3);
-            List<int> ints = MonoSingleton<GameManager>.Instance.CurMapData.nomalHireList.Where(a => !lockedStaff.Contains(a)&&
+            List<int> candidates = MonoSingleton<GameManager>.Instance.CurMapData.nomalHireList.Where(a => !lockedStaff.Contains(a)&&
             Assets.LoadData<StaffData>(a).popularity <= MonoSingleton<GameManager>.Instance.Statistics.popularity).ToList();
             for (int i = 0; i < 3; i++)
             {
-                if (ints.Count > 0)
+                if (candidates.Count > 0)
                 {
-                    int random = UnityEngine.Random.Range(0, ints.Count);
-                    staffs.Add(ints[random]);
-                    ints.RemoveAt(random);
+                    int random = UnityEngine.Random.Range(0, candidates.Count);
+                    staffs.Add(candidates[random]);
+                    candidates.RemoveAt(random);
                 }
             }
             var result = new int[3];

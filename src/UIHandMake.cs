@@ -142,14 +142,14 @@ namespace MilkTea
         /// </summary>
         public void InitSliderGood(CommodityData commodityData)
         {
-            float zao = -commodityData.flavorTemperature.Item1 / 100.0f * 360;
+            float temperature = -commodityData.flavorTemperature.Item1 / 100.0f * 360;
             float mixed = -commodityData.flavorMixed.Item1 / 100.0f * 360;
             float sugar = -commodityData.flavorSugar.Item1 / 100.0f * 360;
 
             goodSliders[0].value = commodityData.flavorTemperature.Item2 - commodityData.flavorTemperature.Item1;
-            goodSliders[0].transform.rotation = Quaternion.Euler(0, 0, zao);
-            goodObj[0].SetActive(Mathf.Abs(zao) < 180);
-            badObj[0].SetActive(Mathf.Abs(zao) >= 180);
+            goodSliders[0].transform.rotation = Quaternion.Euler(0, 0, temperature);
+            goodObj[0].SetActive(Mathf.Abs(temperature) < 180);
+            badObj[0].SetActive(Mathf.Abs(temperature) >= 180);
 
             goodSliders[1].value = commodityData.flavorMixed.Item2 - commodityData.flavorMixed.Item1;
             goodSliders[1].transform.rotation = Quaternion.Euler(0, 0, -commodityData.flavorMixed.Item1 / 100.0f * 360);

@@ -56,9 +56,9 @@ namespace MilkTea
             // The reroll draws and charges without checking gold here. It relies on the button's
             // interactable state set by UpadateReRandomBtnState.
             if (normal)
-                InitSlots(MonoSingleton<StaffManager>.Instance.GetRandomStaffNormal(out int id));
+                InitSlots(MonoSingleton<StaffManager>.Instance.GetRandomStaffNormal(out _));
             else
-                InitSlots(MonoSingleton<StaffManager>.Instance.GetRandomStaffSenior(out int id1));
+                InitSlots(MonoSingleton<StaffManager>.Instance.GetRandomStaffSenior(out _));
 
             GameManager.Instance.CostHire(normal);
             staffUISlots[0].GetComponent<Toggle>().onValueChanged.Invoke(true);
