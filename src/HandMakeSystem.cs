@@ -180,7 +180,7 @@ namespace MilkTea
         {
             // Held sliders fill here. Released sliders fill from End instead, because isInTap is
             // false once the button is released.
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < handMakeDatas.Length; i++)
             {
                 if (handMakeDatas[i].isInTap)
                 {

@@ -152,12 +152,12 @@ namespace MilkTea
             badObj[0].SetActive(Mathf.Abs(temperature) >= 180);
 
             goodSliders[1].value = commodityData.flavorMixed.Item2 - commodityData.flavorMixed.Item1;
-            goodSliders[1].transform.rotation = Quaternion.Euler(0, 0, -commodityData.flavorMixed.Item1 / 100.0f * 360);
+            goodSliders[1].transform.rotation = Quaternion.Euler(0, 0, mixed);
             goodObj[1].SetActive(Mathf.Abs(mixed) < 180);
             badObj[1].SetActive(Mathf.Abs(mixed) >= 180);
 
             goodSliders[2].value = commodityData.flavorSugar.Item2 - commodityData.flavorSugar.Item1;
-            goodSliders[2].transform.rotation = Quaternion.Euler(0, 0, -commodityData.flavorSugar.Item1 / 100.0f * 360);
+            goodSliders[2].transform.rotation = Quaternion.Euler(0, 0, sugar);
             goodObj[2].SetActive(Mathf.Abs(sugar) < 180);
             badObj[2].SetActive(Mathf.Abs(sugar) >= 180);
 
