@@ -66,8 +66,7 @@ namespace MilkTea
                     var count = kvp.Item2;
                     if (id > 0)
                     {
-                        bool result = Enough(id, count);
-                        if (result)
+                        if (Enough(id, count))
                             continue;
                         else
                             return false;

@@ -98,8 +98,7 @@ namespace MilkTea
         /// </summary>
         private void Product()
         {
-            int staffSkilled;
-            staffSkilled = this.Staff.StaffData.skilled[this.MachineData.type - 1];
+            int staffSkilled = this.Staff.StaffData.skilled[this.MachineData.type - 1];
             staffSkilled += MachineData.makeSpeed;
             CurrentStock = Mathf.Min(CurrentStock + staffSkilled, MachineData.stock);
             if (CurrentStock >= MachineData.stock)

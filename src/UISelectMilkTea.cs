@@ -86,7 +86,7 @@ namespace MilkTea
                 }
                 else
                 {
-                    needQuailtyTexts[i].text = Const.GetStarStr(milkTea.machineQuality[i]).ToString();
+                    needQuailtyTexts[i].text = Const.GetStarStr(milkTea.machineQuality[i]);
                     needQuailtyTexts[i].gameObject.SetActive(true);
                     needQuailtyNameTexts[i].SetActive(true);
                 }
