@@ -199,17 +199,17 @@ namespace MilkTea
         /// The star rating uses the three percents in MakeType order. Ten drinks with that rating
         /// and those percents are added to storage.
         /// </summary>
-        public void CompeleteMilkTea(out int s)
+        public void CompeleteMilkTea(out int star)
         {
-            s = Const.GetHandMakeStar(Assets.LoadData<CommodityData>(curMilkTeaId), handMakeDatas[0].percent,
+            star = Const.GetHandMakeStar(Assets.LoadData<CommodityData>(curMilkTeaId), handMakeDatas[0].percent,
                 handMakeDatas[1].percent,
                 handMakeDatas[2].percent);
 
-            float[] p = handMakeDatas.Select(a => a.percent).ToArray();
+            float[] percents = handMakeDatas.Select(a => a.percent).ToArray();
             
             for (int i = 0; i < 10; i++)
             {
-                MonoSingleton<MilkTeaManager>.Instance.Storage.AddMilkTea(new MilkTea(curMilkTeaId, s, true, p));
+                MonoSingleton<MilkTeaManager>.Instance.Storage.AddMilkTea(new MilkTea(curMilkTeaId, star, true, percents));
             }
 
             MonoSingleton<UIManager>.Instance.ShowView<UIWarning>().Set("获得" + Assets.LoadData<CommodityData>(curMilkTeaId).name + "x" + "10");

@@ -67,9 +67,9 @@ namespace MilkTea
             // The index must follow the order of handMakes, because EndNow receives the same
             // position as the coroutines being stopped.
             int index = 0;
-            foreach (var i in handMakes)
+            foreach (var handMakeBtn in handMakes)
             {
-                i.StopAllCoroutines();
+                handMakeBtn.StopAllCoroutines();
                 MilkTeaManager.Instance.makeSystem.EndNow(index);
                 index++;
             }
